@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//[FileName: J_EasyJoystickTemplate.cs]
+//[Purpose: 为了统一风格, EasyJoystickJoy类原样照抄, 里面内容是一个空模版, 供复制使用]
+[System.Serializable]
+public class J_EasyJoystickTemplate : MonoBehaviour {
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class CopyScorePanelAction:MonoBehaviour
+{
+	
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+
+	}
+	
+	/// <summary>
+	/// Clicks are routed by the clicked object's name, so renaming the button breaks this case.
+	/// </summary>
+	void OnClick()
+	{
+		string targetname=transform.name;
+			   
+		switch(targetname)
+		{
+		case "CloseBtn":
+			UIContainer.getInstance().activePanel("CopyScorePanel",false,false,true,false,false,false);
+			Application.LoadLevel("SelectCopyScene");	
+			break;
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class QiangHuaPanelAction : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+
+    /// <summary>
+    /// The same script sits on several buttons, and the GameObject name picks the action.
+    /// </summary>
+    void OnClick()
+    {
+        switch (this.transform.name)
+        {
+            case "CloseButton":
+                UIContainer.getInstance().activePanel("QiangHuaPanel", false, false, true, false, false, false);
+                break;
+
+            case "QiangHuaButton":
+                QiangHuaPanel.instance.qianghua();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Declared but not used in this class.
+    /// </summary>
+    static Dictionary<string, int> gy;
+}

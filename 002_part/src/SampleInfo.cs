@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SampleInfo : MonoBehaviour {
+	
+	void OnGUI () {
+		GUILayout.Label("iTween can spin, shake, punch, move, handle audio, fade color and transparency \nand much more with each task needing only one line of code.");
+		GUILayout.BeginHorizontal();
+		GUILayout.Label("iTween works with C#, JavaScript and Boo. For full documentation and examples visit:");
+		// The button's caption is also the address it opens, so change both strings together.
+		if(GUILayout.Button("http://itween.pixelplacement.com")){
+			Application.OpenURL("http://itween.pixelplacement.com");
+		}
+		GUILayout.EndHorizontal();
+	}
+}
