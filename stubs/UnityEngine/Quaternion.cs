@@ -1,0 +1,15 @@
+// Stand-in for Unity 4's Quaternion (UnityEngine): a rotation kept as Euler angles (degrees).
+using System;
+
+namespace UnityEngine {
+    public struct Quaternion {
+        public Vector3 eulerAngles;
+
+        public static Quaternion identity { get { return new Quaternion(); } }
+
+        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
+        public static Quaternion Euler(Vector3 e) { Quaternion q; q.eulerAngles = e; return q; }
+
+        public override string ToString() { return eulerAngles.ToString(); }
+    }
+}

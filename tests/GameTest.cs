@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in and the game keep static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine with its own save folder, and builds scenes as the start does.
+/// </summary>
+public abstract class GameTest : IDisposable {
+	protected string saveDir;
+
+	protected GameTest() {
+		Host.reset();
+		saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(saveDir);
+		Host.persistentDataPath = saveDir;
+		Host.sceneLoaded = Scenes.build;
+		Game.last_key_ticket = 0;
+	}
+
+	public void Dispose() {
+		Host.reset();
+		Directory.Delete(saveDir, true);
+	}
+
+	/// <summary>
+	/// Presses a key for one frame, then lets it go, with frames after it to pass the input debounce.
+	/// </summary>
+	protected static void press(KeyCode key) {
+		Host.setKey(key, true);
+		Host.run(0.1f);
+		Host.setKey(key, false);
+		Host.run(0.3f);
+	}
+}
