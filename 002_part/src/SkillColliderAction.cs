@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Schemas;
 
 /// <summary>
 /// Moving hit box that damages every target it touches during collider_duration, once per

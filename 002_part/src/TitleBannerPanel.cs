@@ -72,7 +72,7 @@ public class TitleBannerPanel : MonoBehaviour {
 		// other owners keep the label's existing colour.
 		if(control.GetType() == typeof(PlayerControl)) {
 			PlayerControl player = control as PlayerControl;
-			if(player.playerType == PlayerControl.PlayerType.Attacker) {
+			if(player.playerType == GamePlayerType.P1) {
 				transform.Find("Label").GetComponent<UILabel>().color = new Color(0.9f, 0.1f, 0.1f, 1.0f);
 			}else{
 				transform.Find("Label").GetComponent<UILabel>().color = new Color(0.1f, 0.1f, 0.9f, 1.0f);

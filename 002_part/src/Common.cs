@@ -1,0 +1,2 @@
+// Several panels import this namespace; nothing in it is used.
+namespace Common { }
