@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,12 +14,21 @@ public abstract class GameTest : IDisposable {
 	protected string saveDir;
 
 	protected GameTest() {
-		Host.reset();
 		saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saveDir);
+		restart();
+	}
+
+	/// <summary>
+	/// An empty engine, as after the program's restart; the save folder stays.
+	/// </summary>
+	protected void restart() {
+		Host.reset();
 		Host.persistentDataPath = saveDir;
 		Host.sceneLoaded = Scenes.build;
 		Game.last_key_ticket = 0;
+		// A restart starts with no track playing; the Music object it belonged to is gone.
+		typeof(MusicManager).GetField("MusicName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
 	}
 
 	public void Dispose() {

@@ -202,11 +202,13 @@ namespace UnityEngine {
 		}
 
 		internal static void reset() {
+			// Loaded assets stay, as the game's caches of loaded bundles still hold them.
 			foreach (var g in objects) {
+				if (g.isAsset) continue;
 				g.destroyed = true;
 				foreach (var c in g.components) c.destroyed = true;
 			}
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
+			objects.RemoveAll(g => g.destroyed); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
 			pendingLevel = null;
 			frame = 0;
 		}

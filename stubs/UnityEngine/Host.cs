@@ -15,7 +15,7 @@ namespace UnityEngine {
 		static readonly Dictionary<(int, int), float> padKeys = new Dictionary<(int, int), float>();
 		static string _dataPath, _persistentDataPath;
 
-		// Destroys every object (DontDestroyOnLoad ones too, without callbacks) and clears time, input and schedules.
+		// Destroys every scene object (DontDestroyOnLoad ones too, without callbacks; loaded assets stay) and clears time, input and schedules.
 		public static void reset() {
 			Engine.reset();
 			Time.reset();
