@@ -68,7 +68,7 @@ public class TitleBannerPanel : MonoBehaviour {
 		PanelBase.setLabelText(transform,"Label", title);
 
 		var control = owner.GetComponent<BaseControl>();
-		// Only PlayerControl owners are coloured, red for attackers and blue for everyone else;
+		// Only PlayerControl owners are coloured, red for the attacker (player 1) and blue for everyone else;
 		// other owners keep the label's existing colour.
 		if(control.GetType() == typeof(PlayerControl)) {
 			PlayerControl player = control as PlayerControl;
