@@ -38,7 +38,7 @@ public static class Program {
 				Host.setKey(key(w[1]), false);
 				break;
 			case "axis":
-				Host.setAxis(w[1], float.Parse(w[2]));
+				Host.setAxis(string.Join(" ", w, 1, w.Length - 2), float.Parse(w[w.Length - 1]));
 				break;
 			case "pad":
 				Host.setPadKey(int.Parse(w[1]), int.Parse(w[2]), float.Parse(w[3]));
