@@ -80,8 +80,8 @@ public class MonsterConfig
 		);
 		XmlSerializer serializer = new XmlSerializer (typeof(Schemas.MonsterConfig));
 		serializer.Serialize (writer, config, ns);
-		fs.Close ();
 		writer.Close ();
+		fs.Close ();
 	}
 
 	/// <summary>

@@ -85,8 +85,8 @@ public class NpcConfig
 		System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(Schemas.NpcConfig));
 		xs.Serialize(writer, config, ns);
 
-		s.Close();
 		writer.Close();
+		s.Close();
 	}
 
 	/// <summary>

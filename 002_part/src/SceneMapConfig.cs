@@ -98,7 +98,7 @@ public class SceneMapConfig
 		System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(Schemas.SceneMap));
 		xs.Serialize(writer, scene);
 		
-		s.Close();
 		writer.Close();
+		s.Close();
 	}
 }
