@@ -12,13 +12,13 @@ namespace UnityEngine {
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
 		public static void Quit() { Host.quitRequested = true; }
 		public static void OpenURL(string url) { }
-		public static bool isPlaying { get { return true; } }
+		public static bool isPlaying { get { return !Host.editMode; } }
 		public static string dataPath { get { return Host.dataPath; } }
 		public static string persistentDataPath { get { return Host.persistentDataPath; } }
 		public static string temporaryCachePath {
 			get { var p = Path.Combine(Host.persistentDataPath, "Cache"); Directory.CreateDirectory(p); return p; }
 		}
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return Host.platform; } }
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
 	}

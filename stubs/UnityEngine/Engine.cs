@@ -161,6 +161,8 @@ namespace UnityEngine {
 			frame++;
 			Time.advance(dt);
 			Input.beginFrame();
+			Host.meshesDrawn.Clear();
+			Host.glShapes.Clear();
 			objects.RemoveAll(g => g.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
 			var bs = behaviours.ToArray();
@@ -173,6 +175,7 @@ namespace UnityEngine {
 			runCoroutines();
 			runInvokes();
 			foreach (var b in bs) if (runs(b) && b.started) call(b, "LateUpdate");
+			foreach (var b in bs) if (runs(b) && b.started) call(b, "OnRenderObject");
 			foreach (var b in bs) if (runs(b) && b.started) call(b, "OnGUI");
 			endFrame();
 		}

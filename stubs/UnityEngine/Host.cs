@@ -11,6 +11,11 @@ namespace UnityEngine {
 		public static string loadedLevel = "";                   // last scene name loaded
 		public static bool quitRequested;                        // set by Application.Quit
 		public static Action<string> log;                        // Debug.Log/LogError sink; null = silent
+		public static bool editMode;                             // the editor out of play mode: Application.isPlaying is false
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer; // Application.platform
+		// What the last frame drew: Graphics.DrawMesh calls, and GL shapes (Begin..End).
+		public static readonly List<(Vector3 position, Material material, int layer)> meshesDrawn = new List<(Vector3, Material, int)>();
+		public static readonly List<(int mode, Color color, Vector3[] vertices)> glShapes = new List<(int, Color, Vector3[])>();
 
 		static readonly Dictionary<(int, int), float> padKeys = new Dictionary<(int, int), float>();
 		static string _dataPath, _persistentDataPath;
@@ -23,10 +28,12 @@ namespace UnityEngine {
 			padKeys.Clear();
 			loadedLevel = "";
 			quitRequested = false;
+			editMode = false;
+			platform = RuntimePlatform.LinuxPlayer;
 		}
 
 		// One frame: input edges, Start (scripts not started yet), Update, due coroutines and invokes, LateUpdate,
-		// OnGUI, then pending Destroy calls and a pending LoadLevel (teardown + sceneLoaded).
+		// OnRenderObject, OnGUI, then pending Destroy calls and a pending LoadLevel (teardown + sceneLoaded).
 		// Time.time is this frame's time: it advances by dt * timeScale when the frame starts.
 		public static void step(float dt = 1f / 30f) { Engine.step(dt); }
 
@@ -45,6 +52,8 @@ namespace UnityEngine {
 			setKey(key, false); step();
 		}
 		public static void setAxis(string axis, float v) { Input.axes[axis] = v; }
+		// The mouse (or touch) position in screen pixels; its buttons are the keys Mouse0..Mouse2.
+		public static void setMouse(Vector3 position) { Input.mousePosition = position; }
 
 		// The TV-box pad (read by Vallevex.SdkUtil.getkeyData).
 		public static void setPadKey(int pad, int key, float v) { padKeys[(pad, key)] = v; }

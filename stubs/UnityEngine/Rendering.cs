@@ -1,5 +1,6 @@
 // Stand-in for Unity 4's rendering types (UnityEngine): Renderer and its kinds, Material, Shader, Texture, Texture2D,
-// Mesh, Graphics, LayerMask and GL. Materials and shaders hold their values; nothing is drawn.
+// Mesh, Graphics, LayerMask and GL. Materials and shaders hold their values; nothing is drawn, but what the last
+// frame would draw with Graphics.DrawMesh and GL is kept for the host (Host.meshesDrawn, Host.glShapes).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -100,7 +101,9 @@ namespace UnityEngine {
 	}
 
 	public static class Graphics {
-		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
+		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) {
+			Host.meshesDrawn.Add((position, material, layer));
+		}
 	}
 
 	public struct LayerMask {
@@ -119,13 +122,19 @@ namespace UnityEngine {
 		}
 	}
 
-	// Immediate-mode drawing: draws nothing.
+	// Immediate-mode drawing: each Begin..End becomes one shape (mode, the colour at its first vertex, vertices).
 	public static class GL {
 		public const int LINES = 1;
 		public const int QUADS = 7;
-		public static void Begin(int mode) { }
-		public static void End() { }
-		public static void Color(Color c) { }
-		public static void Vertex3(float x, float y, float z) { }
+		static int mode;
+		static UnityEngine.Color color = UnityEngine.Color.white, shapeColor;
+		static List<Vector3> vertices = new List<Vector3>();
+		public static void Begin(int mode) { GL.mode = mode; vertices = new List<Vector3>(); }
+		public static void End() { Host.glShapes.Add((mode, shapeColor, vertices.ToArray())); }
+		public static void Color(Color c) { color = c; }
+		public static void Vertex3(float x, float y, float z) {
+			if (vertices.Count == 0) shapeColor = color;
+			vertices.Add(new Vector3(x, y, z));
+		}
 	}
 }
