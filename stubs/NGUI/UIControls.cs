@@ -21,7 +21,23 @@ public class UIButton : MonoBehaviour {
 }
 
 public class UIToggle : MonoBehaviour {
-	public bool value;
+	// The toggles on screen: one turned on turns the others of its group off (group 0 is none), as NGUI's radio groups do.
+	static List<UIToggle> list = new List<UIToggle>();
+	public int group;
+	bool mValue;
+
+	public bool value {
+		get { return mValue; }
+		set {
+			if (value && group != 0 && list.Contains(this)) {
+				foreach (UIToggle t in list) if (t != this && t.group == group) t.mValue = false;
+			}
+			mValue = value;
+		}
+	}
+
+	void OnEnable() { list.Add(this); }
+	void OnDisable() { list.Remove(this); }
 }
 
 public class UISlider : MonoBehaviour {
