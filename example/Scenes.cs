@@ -21,7 +21,8 @@ public static class Scenes {
 			break;
 		case "MainScene":
 		case "ArenaScene":
-			container("LoadingPanel");
+			// The arena's player-2 load calls HpPanel.instance, so ArenaScene holds HpPanel from the start.
+			container(scene == "ArenaScene" ? new string[] { "HpPanel", "LoadingPanel" } : new string[] { "LoadingPanel" });
 			mainCamera(scene == "MainScene");
 			new GameObject("Drop");
 			new GameObject("Model3");
@@ -38,7 +39,7 @@ public static class Scenes {
 		return go;
 	}
 
-	static void container(string panel) {
+	static void container(params string[] initPanels) {
 		GameObject root = new GameObject("UI Root");
 		GameObject camera = new GameObject("Camera");
 		camera.transform.parent = root.transform;
@@ -47,7 +48,7 @@ public static class Scenes {
 		panels.transform.parent = root.transform;
 		UIContainer ui = root.AddComponent<UIContainer>();
 		ui.container = panels;
-		ui.initPanels = new string[] { panel };
+		ui.initPanels = initPanels;
 	}
 
 	/// <summary>
