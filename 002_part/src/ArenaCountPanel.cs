@@ -25,7 +25,8 @@ public class ArenaCountPanel : PanelBase
     {
         base.activePanel();
 
-        StartCoroutine(action());
+        // Runs on the container: closing another panel switches this one off and on, which would stop its own coroutines.
+        UIContainer.getInstance().StartCoroutine(action());
     }
 
     public override void deactivePanel()
