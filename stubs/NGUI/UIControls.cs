@@ -1,4 +1,5 @@
-// Stand-in for NGUI's controls (UIButton, UIToggle, UISlider, UIInput) and EventDelegate: they hold their values.
+// Stand-in for NGUI's controls (UIButton, UIToggle, UISlider, UIInput) and EventDelegate: they hold their values;
+// toggles of one group are exclusive.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,8 +21,24 @@ public class UIButton : MonoBehaviour {
 	}
 }
 
+// The enabled toggles are listed, as in NGUI: one turned on turns off the others of its group (0 = no group).
 public class UIToggle : MonoBehaviour {
-	public bool value;
+	static List<UIToggle> list = new List<UIToggle>();
+	public int group;
+	bool mValue;
+
+	public bool value {
+		get { return mValue; }
+		set {
+			mValue = value;
+			if (!value || group == 0) return;
+			list.RemoveAll(t => t == null);
+			foreach (UIToggle t in list) if (t != this && t.group == group) t.mValue = false;
+		}
+	}
+
+	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
+	void OnDisable() { list.Remove(this); }
 }
 
 public class UISlider : MonoBehaviour {
