@@ -118,7 +118,7 @@ public class ShopPanel : PanelBase
         }
         else if (Game.isAnyL2KeyDown())
         {
-            if (GameObject.Find("Model3") != null)
+            if (GameObject.Find("Model3/Player") != null)
             {
                 Transform t = GameObject.Find("Model3/Player").transform;
                 t.localEulerAngles += new Vector3(0, 50 * Time.deltaTime, 0);
@@ -126,7 +126,7 @@ public class ShopPanel : PanelBase
         }
         else if (Game.isAnyR2KeyDown())
         {
-            if (GameObject.Find("Model3") != null)
+            if (GameObject.Find("Model3/Player") != null)
             {
                 Transform t = GameObject.Find("Model3/Player").transform;
                 t.localEulerAngles += new Vector3(0, -50 * Time.deltaTime, 0);
@@ -798,6 +798,7 @@ public class ShopPanel : PanelBase
         ResourceHelper.Instantiate("prefab/ui/BagItem", "prefab/ui/BagItem", delegate(string name, UnityEngine.Object res)
         {
             Item[] items = Bag.getAll();
+            PanelBase.clearGameObjects(transform.Find("Bag/BagList"));
 
             for (int i = 0; i < items.Length; i++)
             {
