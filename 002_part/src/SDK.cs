@@ -174,6 +174,7 @@ public class SDK : MonoBehaviour,SdkListener,MsgInteface{
 		this.payment = payment;
 		this.billno = billno;
 		this.resp = resp;
+		SdkUtil.regMsgHd("SDK");// the title screen may have taken the messages since Start
 		SdkUtil.sendMsg (2, apply);//发送msg
 		
 	}
