@@ -1,4 +1,5 @@
-// Stand-in for NGUI's controls (UIButton, UIToggle, UISlider, UIInput) and EventDelegate: they hold their values.
+// Stand-in for NGUI's controls (UIButton, UIToggle, UISlider, UIInput) and EventDelegate: they hold their values;
+// toggles of one group are exclusive.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,8 +21,8 @@ public class UIButton : MonoBehaviour {
 	}
 }
 
+// The enabled toggles are listed, as in NGUI: one turned on turns off the others of its group (0 = no group).
 public class UIToggle : MonoBehaviour {
-	// The toggles on screen: one turned on turns the others of its group off (group 0 is none), as NGUI's radio groups do.
 	static List<UIToggle> list = new List<UIToggle>();
 	public int group;
 	bool mValue;
@@ -29,14 +30,14 @@ public class UIToggle : MonoBehaviour {
 	public bool value {
 		get { return mValue; }
 		set {
-			if (value && group != 0 && list.Contains(this)) {
-				foreach (UIToggle t in list) if (t != this && t.group == group) t.mValue = false;
-			}
 			mValue = value;
+			if (!value || group == 0) return;
+			list.RemoveAll(t => t == null);
+			foreach (UIToggle t in list) if (t != this && t.group == group) t.mValue = false;
 		}
 	}
 
-	void OnEnable() { list.Add(this); }
+	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 }
 
