@@ -35,6 +35,7 @@ public class Zone : MonoBehaviour {
     private void Start() {
         Resources.UnloadUnusedAssets();
         MusicManager.getInstance().play("zone_bg2",true,0.3f);
+        start_time = Time.time;
 
         // Each scene monster entry is wrapped so its remaining count can be tracked without
         // changing the raw config.
@@ -289,9 +290,7 @@ public class Zone : MonoBehaviour {
 
                     combo_rate = (int)ComboPanel.instance.combo_duration_time;
                     para1 = (int)Zone.total_monster_exist_time;
-                    // start_time is never assigned in this class, so it keeps its default of 0.
-                    // This value is then the seconds since the application started, not since the
-                    // stage started.
+                    // The seconds since this stage's Zone started.
                     monster_killed_speed = (int)(Time.time - start_time);
 
                     // Integer division truncates the result. For example, 7 / 10 gives 0. A zero
