@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using Schemas;
 
 /// <summary>
-/// Player 1 or 2. Stats come from Game.player at init. Input runs through an InputPad that is
-/// stopped on hits and on lost control, and restarted on recovery.
+/// Player 1 or 2. Stats come from Game.player or Game.player2 at init. Input runs through an
+/// InputPad that is stopped on hits and on lost control, and restarted on recovery.
 /// </summary>
 public class PlayerControl : BaseControl
 {
@@ -75,20 +75,22 @@ public class PlayerControl : BaseControl
         // Overrides the field default of 3.
         speed = 4;
 
-        if (Game.player != null)
+        // Player 2 reads its own record.
+        PlayerDetailData record = playerType == GamePlayerType.PT_PLAYER1 ? Game.player : Game.player2;
+        if (record != null)
         {
-            // hp and mp carry over from Game.player, while maxhp and maxmp come from the career
+            // hp and mp carry over from the record, while maxhp and maxmp come from the career
             // config.
-            hp = Game.player.getHp();
-            mp = Game.player.getMp();
-            defend = Game.player.getDef();
-            cri = Game.player.getCrit();
-            hit = Game.player.getHitRate();
-            dodge = Game.player.getDodge();
-            atk = Game.player.getAtk();
-            angry = Game.player.getAngry();
+            hp = record.getHp();
+            mp = record.getMp();
+            defend = record.getDef();
+            cri = record.getCrit();
+            hit = record.getHitRate();
+            dodge = record.getDodge();
+            atk = record.getAtk();
+            angry = record.getAngry();
             
-            InitConfigCareer data = CareerFoundConfigData.getInstance().getCareerConfigByID(Game.player.getVocation());
+            InitConfigCareer data = CareerFoundConfigData.getInstance().getCareerConfigByID(record.getVocation());
             if (data != null) {
                 maxhp = (int)data.hp;
                 maxmp = (int)data.mpMax;
