@@ -136,6 +136,19 @@ public class FlowTests : GameTest {
 	}
 
 	[Fact]
+	public void comboTimeCountsOnlyTheGapsBetweenHits() {
+		enter();
+		Host.run(3f);
+		MonsterControl monster = GameObject.Find("_Monster").GetComponentInChildren<MonsterControl>();
+		for (int i = 0; i < 3; i++) {
+			monster.damage(1, Game.playerObject);
+			Host.run(0.5f);
+		}
+		Assert.Equal(3, ComboPanel.instance.combo);
+		Assert.InRange(ComboPanel.instance.combo_duration_time, 1.1f, 1.2f);
+	}
+
+	[Fact]
 	public void clearingTheLastCopyEndsInGameOverAndTheTitle() {
 		enter(copy2: true);
 		Assert.Equal("2", Zone.tollgate.id);

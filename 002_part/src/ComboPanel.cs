@@ -71,6 +71,7 @@ public class ComboPanel : PanelBase {
 				combo_last_update_time = Time.time;
 			} else {
 				combo_duration_time += (Time.time - combo_last_update_time);
+				combo_last_update_time = Time.time;
 			}
 
 			if (combo > max_combo) {
