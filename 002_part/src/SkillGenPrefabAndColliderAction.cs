@@ -223,6 +223,8 @@ public class SkillGenPrefabAndColliderAction : BaseSkillAction
 			effect_target_action.float_angle = float_angle;
 			effect_target_action.float_speed = float_speed;
 			effect_target_action.float_up = float_up;
+			effect_target_action.move_backward = move_backward;
+			effect_target_action.move_backward_duration = move_backward_duration;
 			effect_target_action.source = cntl.transform;
 			// Requires a SkillSequenceAction on the same object; the id is copied so follow-up
 			// effects report the same skill.
