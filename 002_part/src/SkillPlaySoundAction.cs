@@ -14,10 +14,12 @@ public class SkillPlaySoundAction : BaseSkillAction {
 	
 	public override bool init (){
 		base.init();
+		sound = (string)dictParams["sound"];
 		// Plays only when a sound name has been set.
 		if(!string.IsNullOrEmpty(sound)){
 			SoundManager.getInstance().play(this.gameObject,sound,false,false,true,1f,true);
 		}
+		DestroyImmediate(this);
 		return true;
 	}
 }
