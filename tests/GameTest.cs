@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -26,10 +27,23 @@ public abstract class GameTest : IDisposable {
 		Host.reset();
 		Host.persistentDataPath = saveDir;
 		Host.sceneLoaded = Scenes.build;
-		Game.last_key_ticket = 0;
-		// A restart starts with no track playing; the Music object it belonged to is gone.
-		typeof(MusicManager).GetField("MusicName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
+		// A restart starts the game's plain static values (numbers, flags, names) as the program first had them.
+		if (firstValues == null) {
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(Game).Assembly.GetTypes()) {
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+					if (!f.IsLiteral && !f.IsInitOnly && !type.ContainsGenericParameters && (f.FieldType.IsValueType || f.FieldType == typeof(string))) {
+						firstValues[f] = f.GetValue(null);
+					}
+				}
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> p in firstValues) {
+			p.Key.SetValue(null, p.Value);
+		}
 	}
+
+	static Dictionary<FieldInfo, object> firstValues;
 
 	public void Dispose() {
 		Host.reset();

@@ -181,7 +181,7 @@ public class MenuTests : GameTest {
 		ui.activePanel("SettingPanel", true, true, true);
 		Host.run(0.3f);
 		Assert.False(GameObject.Find("SettingPanel/List/Option1/Toggle").GetComponent<UIToggle>().value);
-		press(KeyCode.Return);
+		Host.click(GameObject.Find("SettingPanel/List/Option1/Toggle"));
 		Host.click(GameObject.Find("SettingPanel/ConfirmButton"));
 		Assert.True(Config.music);
 		Assert.Equal(0.3f, music.volume, 3);

@@ -39,6 +39,9 @@ public class UIToggle : MonoBehaviour {
 
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
+
+	// A touch flips the toggle; in a group it turns it on, as NGUI's radio toggles do.
+	void OnClick() { value = group == 0 ? !value : true; }
 }
 
 public class UISlider : MonoBehaviour {
