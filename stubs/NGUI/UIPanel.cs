@@ -16,7 +16,6 @@ public class UICamera : MonoBehaviour {
 
 // Lays its active children out in one column, child i at (0, -i * cellHeight), when repositionNow is set.
 public class UIGrid : MonoBehaviour {
-	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool repositionNow;
 

@@ -35,12 +35,9 @@ namespace UnityEngine {
 
 		internal AnimationState(Animation anim, AnimationClip clip) { this.anim = anim; c = clip; }
 
-		public string name { get { return c.name; } }
 		public AnimationClip clip { get { return c; } }
-		public float length { get { return c.length; } }
 		public WrapMode wrapMode { get; set; }
 		public float speed { get { return spd; } set { advance(); spd = value; } }
-		public float time { get { advance(); return (float)t; } set { advance(); t = value; } }
 
 		internal bool playing { get { advance(); return on; } }
 		internal void start(double at) { t = 0; stamp = at; on = true; advance(); }
@@ -185,7 +182,6 @@ namespace UnityEngine {
 
 	public struct AnimationInfo {
 		public AnimationClip clip;
-		public float weight;
 	}
 
 	public class RuntimeAnimatorController : Object { }
@@ -201,7 +197,7 @@ namespace UnityEngine {
 			AnimationClip c = null;
 			foreach (var x in clips) if (x.name == current) c = x;
 			if (c == null && clips.Count > 0) c = clips[0];
-			return c == null ? new AnimationInfo[0] : new[] { new AnimationInfo { clip = c, weight = 1 } };
+			return c == null ? new AnimationInfo[0] : new[] { new AnimationInfo { clip = c } };
 		}
 
 		public void Play(string stateName, int layer, float normalizedTime) { current = stateName; }

@@ -34,7 +34,7 @@ namespace UnityEngine {
 			foreach (var c in Object.findLive<Collider>()) {
 				if (!c.enabled) continue;
 				if (meets(ray, c.bounds, out float d))
-					hits.Add(new RaycastHit { transform = c.transform, point = ray.GetPoint(d), distance = d });
+					hits.Add(new RaycastHit { transform = c.transform, distance = d });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();

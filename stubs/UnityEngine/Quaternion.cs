@@ -5,9 +5,6 @@ namespace UnityEngine {
     public struct Quaternion {
         public Vector3 eulerAngles;
 
-        public static Quaternion identity { get { return new Quaternion(); } }
-
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
         public static Quaternion Euler(Vector3 e) { Quaternion q; q.eulerAngles = e; return q; }
 
         public override string ToString() { return eulerAngles.ToString(); }

@@ -86,14 +86,10 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Texture : Object {
-		public int width { get; internal set; }
-		public int height { get; internal set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture {
 		internal Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public class Mesh : Object {
@@ -107,8 +103,6 @@ namespace UnityEngine {
 	}
 
 	public struct LayerMask {
-		public int value;
-
 		// Unity's built-in layers; a name the project would define in its settings is -1 (unknown) here.
 		public static int NameToLayer(string layerName) {
 			switch (layerName) {

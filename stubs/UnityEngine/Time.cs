@@ -4,7 +4,6 @@ using System;
 namespace UnityEngine {
 	public static class Time {
 		internal static double now, real;  // scaled time, unscaled time
-		internal static float unscaledDelta;  // this frame's dt, for the other stand-ins
 		static float delta, scale = 1;
 
 		public static float time { get { return (float)now; } }
@@ -14,11 +13,10 @@ namespace UnityEngine {
 
 		// Start of a frame: dt of unscaled time has passed since the last one.
 		internal static void advance(float dt) {
-			unscaledDelta = dt;
 			delta = dt * scale;
 			now += delta;
 			real += dt;
 		}
-		internal static void reset() { now = real = 0; delta = unscaledDelta = 0; scale = 1; }
+		internal static void reset() { now = real = 0; delta = 0; scale = 1; }
 	}
 }

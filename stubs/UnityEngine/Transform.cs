@@ -1,11 +1,10 @@
 // Stand-in for Unity 4's Transform (UnityEngine): parent/children, position and scale composed up the tree,
 // rotation kept as Euler angles (added up the tree, never composed into positions).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
 
@@ -26,14 +25,11 @@ namespace UnityEngine {
 		}
 		public Quaternion rotation {
 			get { return Quaternion.Euler(eulerAngles); }
-			set { eulerAngles = value.eulerAngles; }
 		}
 
 		static Vector3 mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		static float div(float a, float b) { return b == 0 ? 0 : a / b; }
 		static Vector3 div(Vector3 a, Vector3 b) { return new Vector3(div(a.x, b.x), div(a.y, b.y), div(a.z, b.z)); }
-
-		public Transform root { get { return parentT is null ? this : parentT.root; } }
 
 		// Like Unity: keeps the world position, scale and rotation.
 		public Transform parent {
@@ -64,7 +60,6 @@ namespace UnityEngine {
 		public int childCount { get { return children.Count; } }
 		public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// "a/b": the child a, then its child b (inactive ones too).
 		public Transform Find(string name) {

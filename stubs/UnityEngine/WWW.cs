@@ -2,7 +2,6 @@
 // can't be read, gives an error and no bytes (there is no network here).
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine {
 	public class WWW : IDisposable {
@@ -29,15 +28,6 @@ namespace UnityEngine {
 		public byte[] bytes { get { return data; } }
 		public int bytesDownloaded { get { return data == null ? 0 : data.Length; } }
 		public int size { get { return bytesDownloaded; } }
-
-		// UTF-8, without a byte order mark
-		public string text {
-			get {
-				if (data == null) return "";
-				int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(data, skip, data.Length - skip);
-			}
-		}
 
 		// The bytes read as a view file; the same bundle on every read; null when they are none.
 		public AssetBundle assetBundle {
