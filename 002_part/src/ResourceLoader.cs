@@ -34,12 +34,12 @@ public class ResourceLoader {
 	}
 
 	/// <summary>
-	/// Calls implement on each resource whose download is done and drops it once implement returns
-	/// true. Works on a copy, since callbacks may start new loads.
+	/// Calls implement on each resource and drops it once implement returns true (its download is
+	/// done). Works on a copy, since callbacks may start new loads.
 	/// </summary>
 	public void loadAll() {
 		foreach (Resource res in resources.ToArray()) {
-			if (res.www.isDone && res.implement()) {
+			if (res.implement()) {
 				resources.Remove(res);
 			}
 		}
