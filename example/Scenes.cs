@@ -21,8 +21,8 @@ public static class Scenes {
 			break;
 		case "MainScene":
 		case "ArenaScene":
-			// The arena's player-2 load calls HpPanel.instance, so ArenaScene holds HpPanel from the start.
-			container(scene == "ArenaScene" ? new string[] { "HpPanel", "LoadingPanel" } : new string[] { "LoadingPanel" });
+			// Loading a player (equipment, the arena's player 2) calls HpPanel.instance, so both hold HpPanel from the start.
+			container("HpPanel", "LoadingPanel");
 			mainCamera(scene == "MainScene");
 			new GameObject("Drop");
 			new GameObject("Model3");

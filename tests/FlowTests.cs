@@ -190,6 +190,8 @@ public class FlowTests : GameTest {
 			Host.run(0.1f);
 		}
 		Assert.True(active("RoundPanel"));
+		// The panel fills its label at its Start, the frame after it opens.
+		Host.step();
 		Assert.Equal("A1B", label("RoundPanel", "Label"));
 		Assert.False(panel("HpPanel").transform.Find("RoundPanel").gameObject.activeSelf);
 

@@ -25,7 +25,7 @@ public class StageTests : GameTest {
 	// Enters the chosen copy and waits until the fight panels are open and, with intro, the intro has closed.
 	void enterStage(bool intro = true) {
 		Host.press(KeyCode.Return);
-		for (int i = 0; i < 300 && (!active("HpPanel") || intro && active("StartupPanel")); i++) {
+		for (int i = 0; i < 300 && (!active("HUDPanel") || intro && active("StartupPanel")); i++) {
 			Host.step();
 		}
 	}
@@ -137,6 +137,18 @@ public class StageTests : GameTest {
 		Host.setAxis("Axis 1", 0);
 		Assert.True(player.transform.position.x > -7f);
 		Assert.Equal(player.transform.position.x, camera.position.x);
+	}
+
+	[Fact]
+	public void aStageWithTheHpCharmShowsItsBuffAndAddsItsHp() {
+		toStageSelect();
+		Bag.setEquipBuyed("11");
+		Bag.setEquipEquiped("11", true, 1, 1);
+		enterStage();
+		PlayerControl player = Game.playerObject.GetComponent<PlayerControl>();
+		Assert.NotNull(player.transform.Find("body_buff"));
+		Assert.Equal(200, player.hp_added);
+		Assert.Equal(player.hp / (float)player.maxhp, GameObject.Find("HpPanel/Panel/HpBar").GetComponent<UISlider>().value);
 	}
 
 	[Fact]
