@@ -137,6 +137,8 @@ public class StageTests : GameTest {
 		Host.setAxis("Axis 1", 0);
 		Assert.True(player.transform.position.x > -7f);
 		Assert.Equal(player.transform.position.x, camera.position.x);
+		// The far layer (speed_ratio 0.5) takes its share of the 80-cell map (20.608) less the 15-unit view.
+		Assert.Equal(player.transform.position.x / 20.608f * 0.5f * (20.608f - 15f), GameObject.Find("Stage/far").transform.localPosition.x, 3);
 	}
 
 	[Fact]

@@ -111,7 +111,7 @@ public class ToolTests : GameTest {
 	}
 
 	[Fact]
-	public void mapLayersLayOutAndTheAfterLayerFollowsTheTarget() {
+	public void mapLayersLayOutTheirCells() {
 		GameObject layer = new GameObject("layer");
 		for (int i = 0; i < 5; i++) child(layer, "cell" + i).transform.localScale = Vector3.zero;
 		MapToolBehaviour map = layer.AddComponent<MapToolBehaviour>();
@@ -130,11 +130,6 @@ public class ToolTests : GameTest {
 		map.lockNow = true;
 		Host.step();
 		Assert.True(layer.transform.GetChild(0).localPosition == new Vector3(-1, 0.5f, 0));
-
-		// Stage 101 is 80 cells wide (20.608) and the camera sees 15: the layer moves half of the rest at mid-map.
-		fight(1);
-		InputPad.moveAfterMap(new Vector3(10.304f, 0, 0));
-		Assert.Equal(1.402f, GameObject.Find("Stage/far").transform.localPosition.x, 3);
 	}
 
 	[Fact]

@@ -17,6 +17,9 @@ public class Watch2PlayersBehaviour : MonoBehaviour {
 		Vector3 pos = transform.position;
 		pos.x = (Game.playerObject.transform.position.x + Game.player2Object.transform.position.x) / 2;
 		transform.position = pos;
+		// The parallax layers follow the same position, once the player's pad has cached them (InputPad.start).
+		if (Game.playerObject.GetComponent<InputPad>() != null)
+			InputPad.moveAfterMap(pos);
 	}
 
 	/// <summary>

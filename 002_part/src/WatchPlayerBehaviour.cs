@@ -24,6 +24,9 @@ public class WatchPlayerBehaviour : MonoBehaviour {
 		Vector3 pos = transform.position;
 		pos.x = target.position.x;
 		transform.position = pos;
+		// The parallax layers follow the same position, once the player's pad has cached them (InputPad.start).
+		if (target.GetComponent<InputPad>() != null)
+			InputPad.moveAfterMap(pos);
 	}
 
 	/// <summary>
