@@ -52,11 +52,22 @@ public static class Program {
 					frames(0.3f);
 				}
 				break;
+			case "touch":
+				GameObject button = GameObject.Find(w[1]);
+				if (button == null) {
+					Console.WriteLine("no object " + w[1]);
+				} else {
+					Host.pressButton(button, true);
+					frames(0.1f);
+					Host.pressButton(button, false);
+					frames(0.3f);
+				}
+				break;
 			case "show":
 				Console.Write(Host.show());
 				break;
 			default:
-				Console.WriteLine("commands: wait S, press KEY, hold KEY, release KEY, axis NAME V, pad P K V, click PATH, show");
+				Console.WriteLine("commands: wait S, press KEY, hold KEY, release KEY, axis NAME V, pad P K V, click PATH, touch PATH, show");
 				break;
 			}
 		}

@@ -21,8 +21,9 @@ public static class Scenes {
 			break;
 		case "MainScene":
 		case "ArenaScene":
-			// Loading a player (equipment, the arena's player 2) calls HpPanel.instance, so both hold HpPanel from the start.
-			container("HpPanel", "LoadingPanel");
+			// Loading a player (equipment, the arena's player 2) calls HpPanel.instance, so both hold HpPanel from the start,
+			// and the touch pad.
+			container("HpPanel", "MobileModePanel", "LoadingPanel");
 			mainCamera(scene == "MainScene");
 			new GameObject("Drop");
 			new GameObject("Model3");

@@ -43,14 +43,7 @@ public class ToolTests : GameTest {
 	[Fact]
 	public void touchPadShowsSkillIconsGreysWhatMpCannotPayAndAttacks() {
 		PlayerControl cntl = fight(1);
-		GameObject root = new GameObject("TouchPad");
-		GameObject pad = child(root, "Pad");
-		foreach (string key in new[] { "A", "B", "C", "D", "R2" }) {
-			GameObject b = child(pad, key);
-			b.AddComponent<EasyButton>();
-			b.AddComponent<EasyTouchInputController>();
-		}
-		root.AddComponent<EasyJoyStickController>();
+		Transform pad = GameObject.Find("MobileModePanel/Pad").transform;
 		cntl.mp = 12;
 		Host.step();
 		EasyButton[] buttons = pad.GetComponentsInChildren<EasyButton>();
@@ -62,10 +55,18 @@ public class ToolTests : GameTest {
 		Host.setStick(Vector2.zero);
 		Assert.Equal(0f, EasyJoyStickController.joyPositionY);
 
-		Host.pressButton(pad.transform.Find("A").gameObject, true);
-		Assert.Equal("10100", cntl.GetComponent<SkillSequenceAction>().skill_id);
+		Host.pressButton(pad.Find("B").gameObject, true);
+		Assert.Equal(("10101", 2), (cntl.GetComponent<SkillSequenceAction>().skill_id, cntl.mp));
+		Host.run(2f);
+		// A touched every 0.4 s hits the first wave as it comes into reach.
+		MonsterControl[] monsters = GameObject.FindGameObjectsWithTag("Monster").Select(m => m.GetComponent<MonsterControl>()).ToArray();
+		for (int i = 0; i < 600 && monsters.All(m => m.hp == m.maxhp); i++) {
+			Host.pressButton(pad.Find("A").gameObject, i % 12 == 0);
+			Host.step();
+		}
+		Assert.Contains(monsters, m => m.hp < m.maxhp);
 		cntl.angry = 100;
-		Host.pressButton(pad.transform.Find("R2").gameObject, true);
+		Host.pressButton(pad.Find("R2").gameObject, true);
 		Assert.True(cntl.isInAngry);
 	}
 

@@ -21,7 +21,7 @@ namespace UnityEngine {
 		}
 
 		// The active tree, one object a line, two spaces a level:
-		//   name "label text" [sprite:name] (slider:0.50) (toggle:on)
+		//   name "label text" [sprite:name] (slider:0.50) (toggle:on) [button:icon grey]
 		// (each part only when the object has that widget). Hidden objects (hideFlags) are left out.
 		public static string show() {
 			StringBuilder sb = new StringBuilder();
@@ -41,6 +41,8 @@ namespace UnityEngine {
 			if (slider != null) sb.Append(" (slider:").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(')');
 			UIToggle toggle = go.GetComponent<UIToggle>();
 			if (toggle != null) sb.Append(toggle.value ? " (toggle:on)" : " (toggle:off)");
+			EasyButton button = go.GetComponent<EasyButton>();
+			if (button != null) sb.Append(" [button:").Append(button.NormalTexture != null ? button.NormalTexture.name : "").Append(button.buttonNormalColor == Color.gray ? " grey]" : "]");
 			sb.Append('\n');
 			for (int i = 0; i < t.childCount; i++) uiShowTree(sb, t.GetChild(i), level + 1);
 		}
