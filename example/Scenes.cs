@@ -21,8 +21,8 @@ public static class Scenes {
 			break;
 		case "MainScene":
 		case "ArenaScene":
-			// Loading a player (equipment, the arena's player 2) calls HpPanel.instance, so both hold HpPanel from the start,
-			// and the touch pad.
+			// Loading a player (equipment, the arena's player 2) calls HpPanel.instance, so both hold HpPanel from the start;
+			// the touch pad opens with it.
 			container("HpPanel", "MobileModePanel", "LoadingPanel");
 			mainCamera(scene == "MainScene");
 			new GameObject("Drop");
