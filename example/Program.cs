@@ -44,19 +44,15 @@ public static class Program {
 				Host.setPadKey(int.Parse(w[1]), int.Parse(w[2]), float.Parse(w[3]));
 				break;
 			case "click":
-				GameObject go = GameObject.Find(w[1]);
-				if (go == null) {
-					Console.WriteLine("no object " + w[1]);
-				} else {
+				GameObject go = find(w[1]);
+				if (go != null) {
 					Host.click(go);
 					frames(0.3f);
 				}
 				break;
 			case "touch":
-				GameObject button = GameObject.Find(w[1]);
-				if (button == null) {
-					Console.WriteLine("no object " + w[1]);
-				} else {
+				GameObject button = find(w[1]);
+				if (button != null) {
 					Host.pressButton(button, true);
 					frames(0.1f);
 					Host.pressButton(button, false);
@@ -75,6 +71,15 @@ public static class Program {
 			Console.WriteLine("quit");
 		}
 		return 0;
+	}
+
+	// The object at path, or null after saying that there is none.
+	static GameObject find(string path) {
+		GameObject go = GameObject.Find(path);
+		if (go == null) {
+			Console.WriteLine("no object " + path);
+		}
+		return go;
 	}
 
 	static KeyCode key(string name) {
