@@ -296,12 +296,12 @@ public class FightTests : GameTest {
 		target.defend = 20;
 		target.def_added = 5;
 		bool cri;
-		// 70 * 1.2 + 20 - 25; no skill row: 70 - 25; below 0: plain atk.
+		// 70 * 1.2 + 20 - 25; no skill row: 70 - 25; below 0: none, and more defence never hurts more.
 		Assert.Equal(79, attacker.computeDamage(target, "10101", out cri));
 		Assert.False(cri);
 		Assert.Equal(45, attacker.computeDamage(target, "nothing", out cri));
 		target.defend = 500;
-		Assert.Equal(60, attacker.computeDamage(target, "10101", out cri));
+		Assert.Equal(0, attacker.computeDamage(target, "10101", out cri));
 
 		target.defend = 20;
 		// Crit chance cri / level / 10: certain at level 1 (79 * 1.5), one in a thousand at level 1000.

@@ -58,11 +58,14 @@ public class FlowTests : GameTest {
 		Host.run(1.5f);
 	}
 
+	// Only monsters that have risen can be hit, as by a skill.
 	static void hitAll() {
 		GameObject monsters = GameObject.Find("_Monster");
 		if (monsters != null) {
 			foreach (MonsterControl monster in monsters.GetComponentsInChildren<MonsterControl>()) {
-				monster.damage(100000, Game.playerObject);
+				if (monster.canBeAttacked) {
+					monster.damage(100000, Game.playerObject);
+				}
 			}
 		}
 	}
@@ -201,6 +204,8 @@ public class FlowTests : GameTest {
 			Host.run(0.5f);
 			hitAll();
 		}
+		// The panel loads, then opens.
+		Host.run(0.2f);
 		Assert.True(active("RoundPanel"));
 		Assert.Equal("A2B", label("RoundPanel", "Label"));
 

@@ -57,6 +57,11 @@ public class AssetBundleLoader : MonoBehaviour {
                 items.RemoveAt(0);
                 continue;
             }
+            // A url with no resource entry is dropped too, so the rest of the queue still loads.
+            if (main_res == null) {
+                items.RemoveAt(0);
+                continue;
+            }
 
             string relativeAssetBundles = main_res.require;
             Debug.Log("WANT LOAD:" + url + ",NEED:" + relativeAssetBundles);
@@ -70,7 +75,7 @@ public class AssetBundleLoader : MonoBehaviour {
                     Boolean isMat = false;
                     Material mat = null;
                     string shaderName = string.Empty;
-                    if (!string.IsNullOrEmpty(required_res.require)) {
+                    if (required_res != null && !string.IsNullOrEmpty(required_res.require)) {
                         // For a dependency whose url contains "_mat", require entries are shader
                         // names, not bundles. The last one is set on the loaded material.
                         if (required_res.url.Contains("_mat")) {
@@ -83,13 +88,13 @@ public class AssetBundleLoader : MonoBehaviour {
                             } else {
                                 ObjResource relative_sub_www = ResourceHelper.LoadObj(relative_sub_paths[j], relative_sub_paths[j]);
                                 yield return relative_sub_www.www;
-                                relative_sub_www.www.assetBundle.LoadAll();
+                                if (relative_sub_www.www.assetBundle != null) relative_sub_www.www.assetBundle.LoadAll();
                             }
                         }
                     }
                     ObjResource relative_www = ResourceHelper.LoadObj(relative_paths[i], relative_paths[i]);
                     yield return relative_www.www;
-                    relative_www.www.assetBundle.LoadAll();
+                    if (relative_www.www.assetBundle != null) relative_www.www.assetBundle.LoadAll();
                     if (isMat) {
                         mat = relative_www.obj as Material;
                         if (mat != null) {
@@ -100,17 +105,17 @@ public class AssetBundleLoader : MonoBehaviour {
             }
 
             // The main bundle loads last, after all its dependencies, and only then does the
-            // callback get its main asset.
+            // callback get its main asset; a failed download calls no callback.
             ui_www = ResourceHelper.LoadObj(name, url);
             yield return ui_www.www;
-            ui_www.www.assetBundle.LoadAll();
-            if (cb != null) {
+            if (ui_www.www.assetBundle != null) ui_www.www.assetBundle.LoadAll();
+            if (cb != null && ui_www.obj != null) {
                 cb(name, ui_www.obj);
             }
             if (!string.IsNullOrEmpty(relativeAssetBundles)) {
                 for (int i = 0; i < relative_paths.Length; i++) {
                     Schemas.resourceVersionFilter required_res = ResourceConfig.findResource(relative_paths[i]);
-                    if (!string.IsNullOrEmpty(required_res.require)) {
+                    if (required_res != null && !string.IsNullOrEmpty(required_res.require)) {
                         string[] relative_sub_paths = required_res.require.Split(';');
                         for (int j = 0; j < relative_sub_paths.Length; j++) {
                         }

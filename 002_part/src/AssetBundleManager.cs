@@ -17,6 +17,11 @@ public class AssetBundleManager {
             }
             yield return 0;
         }
+        // A failed download is neither unpacked nor reported as done.
+        if (www.error != null)
+        {
+            yield break;
+        }
 
         int downloaded = www.bytesDownloaded;
         int size = www.size;

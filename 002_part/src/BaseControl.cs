@@ -469,9 +469,8 @@ public class BaseControl : MonoBehaviour {
         }
 
         float hitRate = 1f;
-        // A negative result falls back to plain atk, without atk_added or skill terms. Zero stays
-        // zero.
-        if(dmg < 0) dmg = (float)atk;
+        // Defence can take the damage down to zero, not below.
+        if(dmg < 0) dmg = 0;
         // Crit chance rises with cri and falls with target level: cri 10 against level 5 gives 10
         // / 5 / 10 = 0.2.
         float criRate = (float)cri / (float)target.level / 10f;

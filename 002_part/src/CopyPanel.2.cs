@@ -153,8 +153,9 @@ public class CopyPanel : PanelBase
         copy_list= CopyConfig.getCopyConfigList(scene.copy_group);
 
         int current = 0;
-        // After a pass, selection moves on to the stage after the last one, selected + 1.
-        if (Game.pass)
+        // After a pass, selection moves on to the stage after the last one, selected + 1, when
+        // the list has one.
+        if (Game.pass && selected + 1 < copy_list.Count)
         {
             current = selected + 1;
         }
@@ -200,7 +201,8 @@ public class CopyPanel : PanelBase
 
     public void enter()
     {
-
+        // Entering happens once: keys are no longer read during the flash.
+        enabled = false;
 
         Transform grid = transform.Find("Grid");
         // Flashes the chosen item with a ping-pong fade from 1 to 0.3 and back until the scene

@@ -75,7 +75,7 @@ public class DamagePanel : MonoBehaviour {
 		itweenPath[1] = a;
 		itweenPath[2] = new Vector3(a.x + distance, a.y - 0.1f, transform.localPosition.z);
 
-		iTween.MoveTo(label.transform.gameObject, iTween.Hash("path", itweenPath, "movetopath", true, "orienttopath", true, "time", 3.0f, "easytype", iTween.EaseType.linear, "lookahead", 0));
+		iTween.MoveTo(label.transform.gameObject, iTween.Hash("path", itweenPath, "movetopath", true, "orienttopath", true, "time", 3.0f, "easetype", iTween.EaseType.linear, "lookahead", 0));
 	}
 
 	void onTweenFinish() {

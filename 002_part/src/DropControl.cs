@@ -89,7 +89,7 @@ public class DropControl : MonoBehaviour
             GameObject yaopingObj = (GameObject)GameObject.Instantiate(res);
             yaopingObj.transform.name = "effect";
             yaopingObj.transform.parent = item;
-            yaopingObj.transform.position = Vector3.zero;
+            yaopingObj.transform.localPosition = Vector3.zero;
             yaopingObj.transform.localScale = Vector3.one;
             yaopingObj.transform.localEulerAngles = Vector3.zero;
 
@@ -110,14 +110,14 @@ public class DropControl : MonoBehaviour
         if (Game.playerObject != null && Game.playerObject.GetComponent<PlayerControl>().hp > 0 && Vector3.Distance(transform.position, Game.playerObject.transform.position) <= 2f)
         {
             moveToTarget(Game.playerObject.GetComponent<PlayerControl>());
-            // Stops polling so the drop is collected only once. Player 1 wins if both players are
-            // in range.
-            CancelInvoke();
+            // Stops polling so the drop is collected only once, and leaves the onFinished
+            // fallback. Player 1 wins if both players are in range.
+            CancelInvoke("checkNear");
         }
         else if (Game.player2Object != null && Game.player2Object.GetComponent<PlayerControl>().hp > 0 && Vector3.Distance(transform.position, Game.player2Object.transform.position) <= 2f)
         {
             moveToTarget(Game.player2Object.GetComponent<PlayerControl>());
-            CancelInvoke();
+            CancelInvoke("checkNear");
         }
 
     }

@@ -21,6 +21,11 @@ public class EasyJoyStickController : MonoBehaviour {
         initIcons();
     }
 
+    void OnDestroy() {
+        EasyJoystick.On_JoystickMove -= OnJoystickMove;
+        EasyJoystick.On_JoystickMoveEnd -= OnJoystickMoveEnd;
+    }
+
     void Awake() {
         // Set in Awake so that Start methods elsewhere can already reach it.
         instance = this;

@@ -32,15 +32,16 @@ public class EnterPanel : PanelBase {
 
 	// Update is called once per frame
 	void Update() {
-		// Stays false until actionFinish runs, about 1.95s after activation, and enter() sets it
-		// back to false.
+		// Stays false until actionFinish runs, about 1.95s after activation, and a select press
+		// sets it back to false.
 		if (!need_input) return;
 		if (Game.isQuitKeyUp()) {
 			Game.exitGame();
 		} else if (Game.isSelectKeyUp()) {
 			SoundManager.getInstance().play(UIContainer.getInstance().gameObject, "ui_confirm");
-			// Delays by 1s so the confirm sound can play first. need_input stays true until enter
-			// runs, so repeated presses within that second queue more calls.
+			// Delays by 1s so the confirm sound can play first; input stops at once, so the press
+			// queues one call.
+			need_input = false;
 			Invoke("enter",1f);
 		}
 	}

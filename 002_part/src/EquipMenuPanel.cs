@@ -69,7 +69,7 @@ public class EquipMenuPanel : PanelBase {
 	public override void deactivePanel() {
 		base.deactivePanel();
 		// Holds back keys for 0.2s so the same press does not also act on the shop underneath.
-		Game.last_key_ticket = Time.time + 0.2f;
+		Game.last_key_ticket = Time.realtimeSinceStartup + 0.2f;
 		ShopPanel.instance.need_input = true;
 	}
 

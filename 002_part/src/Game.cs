@@ -453,8 +453,8 @@ public class Game
 	
 	public static bool isL2KeyDown()
 	{
-		// Joystick4Button4 reads that button on joystick 4 only. "Axis 7" must be exactly 1.
-		return Input.GetKey (KeyCode.Joystick4Button4) || Input.GetKey (KeyCode.Q) || Input.GetAxis("Axis 7") == 1;
+		// "Axis 7" must be exactly 1.
+		return Input.GetKey (KeyCode.JoystickButton4) || Input.GetKey (KeyCode.Q) || Input.GetAxis("Axis 7") == 1;
 	}
 
 	public static bool isR1KeyUp()
@@ -476,16 +476,16 @@ public class Game
 	
 	public static bool isR2KeyDown()
 	{
-		return Input.GetKey (KeyCode.Joystick4Button5) || Input.GetKey (KeyCode.W) || Input.GetAxis("Axis 8") == 1;
+		return Input.GetKey (KeyCode.JoystickButton5) || Input.GetKey (KeyCode.W) || Input.GetAxis("Axis 8") == 1;
 	}
 	
 	/// <summary>
 	/// Reads pad 0, and pad 1 only when more than one joystick is connected. A value of 1 or 100
-	/// counts as pressed. The 0.4 s window here is measured with Time.time.
+	/// counts as pressed. The 0.4 s window is measured in real time, like the other checks.
 	/// </summary>
 	public static bool isAnyL1KeyDown()
 	{
-		if (Time.time - last_key_ticket > 0.4f) {
+		if (Time.realtimeSinceStartup - last_key_ticket > 0.4f) {
 			float val1 = SdkUtil.getkeyData (0, 14, false, true);
 			
 			float val2 = 0;
@@ -495,18 +495,18 @@ public class Game
 			
 			// The cast truncates, so 100.7 counts as 100.
 			if (((int)val1) == 100 || ((int)val2) == 100) {
-				last_key_ticket = Time.time;
+				last_key_ticket = Time.realtimeSinceStartup;
 				return true;
 			}
 			if (val1 == 1 || val2 == 1 ) {
-				last_key_ticket = Time.time;
+				last_key_ticket = Time.realtimeSinceStartup;
 				return true;
 			}
 			// The standard buttons and keys are read only when useStandardJoy is set; the SDK
 			// values are read either way.
 			if(useStandardJoy){
 				if (Input.GetKey (KeyCode.JoystickButton4) || Input.GetKey (KeyCode.A)) {
-					last_key_ticket = Time.time;
+					last_key_ticket = Time.realtimeSinceStartup;
 					return true;   
 				}			
 			}
@@ -517,7 +517,7 @@ public class Game
 	
 	public static bool isAnyR1KeyDown()
 	{
-		if (Time.time - last_key_ticket > 0.4f) {
+		if (Time.realtimeSinceStartup - last_key_ticket > 0.4f) {
 			float val1 = SdkUtil.getkeyData (0, 16, false, true);
 			
 			float val2 = 0;
@@ -526,16 +526,16 @@ public class Game
 			}
 			
 			if (((int)val1) == 100 || ((int)val2) == 100) {
-				last_key_ticket = Time.time;
+				last_key_ticket = Time.realtimeSinceStartup;
 				return true;
 			}
 			if (val1 == 1 || val2 == 1 ) {
-				last_key_ticket = Time.time;
+				last_key_ticket = Time.realtimeSinceStartup;
 				return true;
 			}
 			if(useStandardJoy){
 				if (Input.GetKey (KeyCode.JoystickButton5) || Input.GetKey (KeyCode.JoystickButton8) || Input.GetKeyUp (KeyCode.S)) {
-					last_key_ticket = Time.time;
+					last_key_ticket = Time.realtimeSinceStartup;
 					return true;   
 				}			
 			}
@@ -564,7 +564,7 @@ public class Game
 			return true;
 		}
 		if(useStandardJoy){
-			if (Input.GetKey (KeyCode.Joystick4Button4) || Input.GetKey (KeyCode.Q) || Input.GetAxis("Axis 7") == 1) {
+			if (Input.GetKey (KeyCode.JoystickButton4) || Input.GetKey (KeyCode.Q) || Input.GetAxis("Axis 7") == 1) {
 				return true;
 			}					
 		}
@@ -589,7 +589,7 @@ public class Game
 		}	
 
 		if(useStandardJoy){
-			if (Input.GetKey (KeyCode.Joystick4Button5) || Input.GetKey (KeyCode.W) || Input.GetAxis("Axis 8") == 1) {
+			if (Input.GetKey (KeyCode.JoystickButton5) || Input.GetKey (KeyCode.W) || Input.GetAxis("Axis 8") == 1) {
 				return true;
 			}							
 		}

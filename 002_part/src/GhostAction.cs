@@ -52,6 +52,8 @@ public class GhostAction : MonoBehaviour
 				if(color.a<=0) {
 					color.a = 0;
 					info.material.color = color;
+					// The ghost's own material goes at the end of the frame, after cleanMesh.
+					DestroyObject(info.material);
 					meshPool.Add(info.mesh);
 					info.mesh = null;
 				}
@@ -70,6 +72,11 @@ public class GhostAction : MonoBehaviour
 	{
 		for(int i=0;i<meshPool.Count;i++) {
 			DestroyObject(meshPool[i]);
+		}
+		// Ghosts still fading hold their own mesh and material.
+		for(int i=0;i<ghosts.Count;i++) {
+			DestroyObject(ghosts[i].mesh);
+			DestroyObject(ghosts[i].material);
 		}
 		ghosts.Clear();
 	}

@@ -269,7 +269,8 @@ public class HpPanel : PanelBase {
 	public void activeTipsLtLabel(float duration) {
 		transform.Find ("Tips/RtLabel").gameObject.SetActive (false);
 		transform.Find ("Tips/LtLabel").gameObject.SetActive (true);
-		// Invoke is not cancelled, so an earlier pending close can hide a newer tip early.
+		// An earlier pending close is cancelled, so it cannot hide the newer tip early.
+		CancelInvoke ("actionCloseTipsLtLabel");
 		Invoke ("actionCloseTipsLtLabel", duration);
 	}
 
@@ -280,6 +281,7 @@ public class HpPanel : PanelBase {
 	public void activeTipsRtLabel(float duration) {
 		transform.Find ("Tips/LtLabel").gameObject.SetActive (false);
 		transform.Find ("Tips/RtLabel").gameObject.SetActive (true);
+		CancelInvoke ("actionCloseTipsRtLabel");
 		Invoke ("actionCloseTipsRtLabel", duration);
 	}
 	

@@ -446,12 +446,13 @@ public class InputPad : MonoBehaviour {
                 key = "L2";
                 return true;
             }
-            if (Input.GetAxis("Axis 9") >= 0.7f) {
+            // The triggers share the shoulder buttons' 0.3 s guard; R2 is "Axis 8", as in Game.
+            if (Time.time - use_lrt_ticket >= 0.3f && Input.GetAxis("Axis 9") >= 0.7f) {
                 use_lrt_ticket = Time.time;
                 key = "R1";
                 return true;
             }
-            if (Input.GetAxis("Axis 9") >= 0.7f) {
+            if (Time.time - use_lrt_ticket >= 0.3f && Input.GetAxis("Axis 8") >= 0.7f) {
                 use_lrt_ticket = Time.time;
                 key = "R2";
                 return true;
@@ -536,6 +537,8 @@ public class InputPad : MonoBehaviour {
 
         if (skillConfig.hurtTriggerSkill != null && skillConfig.hurtTriggerSkill[0].mp > 0) {
             if (cntl.mp < skillConfig.hurtTriggerSkill[0].mp) {
+                // Nothing is cast, so the mana the continuous chain took goes back.
+                if (skillConfig.continuousSkill != null && skillConfig.continuousSkill[0].mp > 0) cntl.changeMp(skillConfig.continuousSkill[0].mp);
                 return;
             }
             cntl.changeMp(-skillConfig.hurtTriggerSkill[0].mp);

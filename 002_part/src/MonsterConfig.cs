@@ -76,7 +76,7 @@ public class MonsterConfig
 
 		XmlSerializerNamespaces ns = new XmlSerializerNamespaces (new XmlQualifiedName[] {
 			new XmlQualifiedName ("xsd", xsd),
-			new XmlQualifiedName ("xsi", "http://www.w3.org/2001/XMLSchema")}
+			new XmlQualifiedName ("xsi", "http://www.w3.org/2001/XMLSchema-instance")}
 		);
 		XmlSerializer serializer = new XmlSerializer (typeof(Schemas.MonsterConfig));
 		serializer.Serialize (writer, config, ns);

@@ -63,6 +63,7 @@ public class MonsterControl : BaseControl {
 		// Keeps a monster with no configured hp from starting dead.
 		if(hp == 0){
 			hp = 100;
+			maxhp = 100;
 		}
 
        

@@ -71,7 +71,7 @@ public class MonsterFSMWalkState : MonsterFSMState {
 	        int rand = UnityEngine.Random.Range (0, atk_ratio_max);
 	        int idx = 0;
 	        for (int i=0; i<atk_ratios.Count; i++) {
-	            if (rand <= atk_ratios[i]) {
+	            if (rand < atk_ratios[i]) {
 	                idx = i;
 	                break;
 	            }

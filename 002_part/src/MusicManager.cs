@@ -49,8 +49,10 @@ public class MusicManager : MonoBehaviour {
 	{
 		if(audio!=null) {
 			if(muted) {
-				// Muting stores the current volume so that mute(false) can restore it.
-				volume = audio.volume;
+				// Muting stores the current volume so that mute(false) can restore it; a volume
+				// that is already 0 is not stored over it.
+				if(audio.volume != 0)
+					volume = audio.volume;
 				audio.volume = 0;
 			}
 			else
@@ -88,18 +90,21 @@ public class MusicManager : MonoBehaviour {
 		});
 	}
 
+	// Until the first track has loaded there is no AudioSource yet.
 	public void setVolume(float volume=1)
 	{
-		audio.volume = volume;
+		if(audio!=null)
+			audio.volume = volume;
 	}
 
 	public float getVolume()
 	{
-		return audio.volume;
+		return audio!=null ? audio.volume : volume;
 	}
 	
 	public void stop()
 	{
-		audio.Stop();
+		if(audio!=null)
+			audio.Stop();
 	}
 }

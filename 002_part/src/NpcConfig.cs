@@ -80,7 +80,7 @@ public class NpcConfig
 		System.Xml.Serialization.XmlSerializerNamespaces ns = new System.Xml.Serialization.XmlSerializerNamespaces(
 			new XmlQualifiedName[] {
 			new XmlQualifiedName("xsd", xsd),
-			new XmlQualifiedName("xsi", "http://www.w3.org/2001/XMLSchema")
+			new XmlQualifiedName("xsi", "http://www.w3.org/2001/XMLSchema-instance")
 		});
 		System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(Schemas.NpcConfig));
 		xs.Serialize(writer, config, ns);

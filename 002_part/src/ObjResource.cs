@@ -54,9 +54,9 @@ public class ObjResource : Resource {
                 Debug.Log("UNLOAD:" + url);
                 // Unload(false) frees the bundle but keeps assets already loaded from it.
                 www.assetBundle.Unload(false);
-                www.Dispose();
-                www = null;
             }
+            www.Dispose();
+            www = null;
         }
     }
 

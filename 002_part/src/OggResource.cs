@@ -20,9 +20,9 @@ public class OggResource : Resource {
 
     public override Boolean implement() {
         if (base.implement()) {
-            // threeD chooses a 3D clip. Every waiting callback gets the clip, and the list is then
+            // threeD chooses a 3D clip and stream a streamed one. Every waiting callback gets the clip, and the list is then
             // emptied so none runs twice.
-            clip = www.GetAudioClip(threeD, false);
+            clip = www.GetAudioClip(threeD, stream);
             parse(clip);
 
             foreach (onLoaded cb in onLoadeds) {

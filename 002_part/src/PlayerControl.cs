@@ -237,6 +237,8 @@ public class PlayerControl : BaseControl
         ResourceHelper.Instantiate("effect/chuansongjinru", "effect/chuansongjinru", delegate(string name, UnityEngine.Object res)
         {
             GameObject effectObj = (GameObject)GameObject.Instantiate(res);
+            // Named plainly, so the checks by name find it.
+            effectObj.name = "chuansongjinru";
             effectObj.transform.parent = transform;
             effectObj.transform.localScale = Vector3.one;
             effectObj.transform.localEulerAngles = Vector3.zero;

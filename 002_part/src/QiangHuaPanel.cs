@@ -79,7 +79,7 @@ public class QiangHuaPanel : PanelBase
         base.deactivePanel();
         // Shifts the key timestamp 0.2 s ahead, so the shop does not react straight away to the
         // key that closed this panel.
-        Game.last_key_ticket = Time.time + 0.2f;
+        Game.last_key_ticket = Time.realtimeSinceStartup + 0.2f;
         // Gives input back to the shop, which activePanel took away.
         ShopPanel.instance.need_input = true;
     }

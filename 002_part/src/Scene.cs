@@ -45,6 +45,8 @@ public class Scene : MonoBehaviour {
 		if(UICamera.lastHit.transform == null && Input.GetMouseButtonDown(0)){
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit[] hits = Physics.RaycastAll(ray);
+			// The hits come in no set order; the nearest is tried first.
+			System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 			foreach(RaycastHit hit in hits){
 				NpcControl nc = hit.transform.GetComponent<NpcControl>();
 				if(nc != null && Vector3.Distance(nc.transform.position,Game.playerObject.transform.position) <= 6){

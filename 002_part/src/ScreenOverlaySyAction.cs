@@ -41,6 +41,8 @@ public class ScreenOverlaySyAction : MonoBehaviour {
         SpriteRenderer sr = sy.GetComponent<SpriteRenderer>();
         sr.renderer.enabled = true;
 
+        // One flip at a time: a second enable restarts it rather than adding another.
+        CancelInvoke("action");
         InvokeRepeating("action", 0.05f, 0.05f);
     }
 }

@@ -93,10 +93,14 @@ public class SelectCharacterPanel1PPanel:MonoBehaviour
 			GameObject.DestroyImmediate(old_player.gameObject);
 		}
 		yield return new WaitForSeconds(0.5f);
+		int career_id=Game.player.getVocation();
 		ResourceHelper.Instantiate(
 		Game.getPrefabFromCareer(Game.player.getVocation()),
 		Game.getPrefabFromCareer(Game.player.getVocation()),
 		delegate(string objname,Object res) {
+			// A later selection may have moved on while this model loaded.
+			if(career_id!=Game.player.getVocation())
+				return;
 			GameObject player=Instantiate(res) as GameObject;
 			player.name="Player";
 			player.transform.parent=GameObject.Find("Model").transform;
@@ -242,6 +246,8 @@ public class SelectCharacterPanel1PPanel:MonoBehaviour
 	IEnumerator actionEnter()
 	{
 		need_input=false;
+		// A select press stops the countdown, so it cannot enter a second time.
+		CancelInvoke("actionCounter");
 		Transform player=GameObject.Find("Model").transform.Find("Player");
 		if(player!=null){
 			TweenRotation tween=player.GetComponent<TweenRotation>();

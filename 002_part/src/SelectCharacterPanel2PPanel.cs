@@ -106,8 +106,7 @@ public class SelectCharacterPanel2PPanel : MonoBehaviour
         }
         else if (Game.isSelectKeyUp(false))
         {
-            // This can start while the countdown also starts actionEnter, and nothing blocks a
-            // second start.
+            // actionEnter stops the keys and the countdown, so it starts once.
             StartCoroutine(actionEnter());
         }
     }
@@ -165,9 +164,10 @@ public class SelectCharacterPanel2PPanel : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         int career_id = idx == 0 ? Game.player.getVocation() : Game.player2.getVocation();
         // Loading is asynchronous; the callback may run after a later selection has restarted this
-        // coroutine.
+        // coroutine, and then leaves the holder to the newer model.
         ResourceHelper.Instantiate(Game.getPrefabFromCareer(career_id), Game.getPrefabFromCareer(career_id), delegate(string objname, Object res)
         {
+            if (career_id != Game.player.getVocation()) return;
 
             GameObject player = Instantiate(res) as GameObject;
             player.name = "Player";
@@ -239,6 +239,7 @@ public class SelectCharacterPanel2PPanel : MonoBehaviour
         int career_id = idx == 0 ? Game.player.getVocation() : Game.player2.getVocation();
         ResourceHelper.Instantiate(Game.getPrefabFromCareer(career_id), Game.getPrefabFromCareer(career_id), delegate(string objname, Object res)
         {
+            if (career_id != Game.player2.getVocation()) return;
 
             GameObject player = Instantiate(res) as GameObject;
             player.name = "Player";
@@ -349,6 +350,8 @@ public class SelectCharacterPanel2PPanel : MonoBehaviour
     /// </summary>
     IEnumerator actionEnter()
     {
+        enabled = false;
+        CancelInvoke();
         Transform player = GameObject.Find("Model1").transform.Find("Player");
         Transform player2 = GameObject.Find("Model2").transform.Find("Player");
         if (player != null)

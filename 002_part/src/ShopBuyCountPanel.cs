@@ -68,8 +68,9 @@ public class ShopBuyCountPanel : PanelBase
     public void confirm()
     {
         // The count is read back from the input before closing, so the confirm delegate sees the
-        // typed value.
-        count = int.Parse(this.transform.Find("Input").GetComponent<UIInput>().value);
+        // typed value; an empty or non-numeric field keeps the last count.
+        int typed;
+        if (int.TryParse(this.transform.Find("Input").GetComponent<UIInput>().value, out typed)) count = typed;
         UIContainer.getInstance().activePanel(this.transform.name, false, false, true, false, false, false);
         if (delegateConfirmButtonClick != null)
         {

@@ -15,12 +15,14 @@ public class ShopBuyCountPanelChecker : MonoBehaviour
 
     /// <summary>
     /// Runs on every edit and keeps the typed value between 1 and 100. Writing input.value again
-    /// here makes the input show the clamped number.
+    /// here makes the input show the clamped number, and the panel's arrows go on from it. An
+    /// empty field or a lone minus sign is left as it is while typing.
     /// </summary>
     void OnChangeCallback()
     {
         UIInput input = GetComponent<UIInput>();
-        int count = int.Parse(input.value);
+        int count;
+        if (!int.TryParse(input.value, out count)) return;
 
         if (count <= 0)
         {
@@ -31,5 +33,6 @@ public class ShopBuyCountPanelChecker : MonoBehaviour
             count = 100;
         }
         input.value = count.ToString();
+        ShopBuyCountPanel.count = count;
     }
 }

@@ -86,6 +86,8 @@ public class ShopPanel : PanelBase
             {
                 int count = transform.Find("ShopPanel/Panel/ShopList").childCount;
                 index = count - 1;
+                // The page is the one that shows the last row at its bottom.
+                page = Mathf.Max(0, index / 3 - 1);
             }
             updateShopItemSelected();
         }

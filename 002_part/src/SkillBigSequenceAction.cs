@@ -54,11 +54,12 @@ public class SkillBigSequenceAction : MonoBehaviour {
 				
 			list.Add( tmpl );
 		}
+		// A skill with no step that resolves to a template is skipped for the next one.
+		if(list.Count == 0)
+			return useNext();
 		
 			//create action
 			SkillSequenceAction sequenceAction = gameObject.AddComponent<SkillSequenceAction>();
-			// Assumes at least one continuous skill resolved to a template; list[0] throws on an
-			// empty list.
 			sequenceAction.atoms = new List<SkillAtomTemplate>(list[0].atoms);
 			sequenceAction.steps = list.ToArray();
 			sequenceAction.step = 0;

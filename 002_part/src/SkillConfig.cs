@@ -137,7 +137,7 @@ public class SkillConfig
 					foreach (string event_item in events)
 					{
 						string[] event_val = event_item.Split(new string[] { "||" }, StringSplitOptions.None);
-						float pos = float.Parse(event_val[0]);
+						float pos = float.Parse(event_val[0], System.Globalization.CultureInfo.InvariantCulture);
 						template.events.Add(new KeyValuePair<float, string>(pos, event_val[1]));
 					}
 				}
@@ -163,7 +163,7 @@ public class SkillConfig
 			{
 				SkillAtomTemplate atom = new SkillAtomTemplate();
 				atom.name = atom_node.Attributes.GetNamedItem("name").Value;
-				atom.start_time = float.Parse(atom_node.Attributes.GetNamedItem("start_time").Value);
+				atom.start_time = float.Parse(atom_node.Attributes.GetNamedItem("start_time").Value, System.Globalization.CultureInfo.InvariantCulture);
 				atom.script_name = atom_node.Attributes.GetNamedItem("script_name").Value;
 
 				foreach (XmlNode attr in atom_node.Attributes)
@@ -337,11 +337,11 @@ public class SkillConfig
 					{
 						// For example events at 0.5 and 1 named hit and end give
 						// "0.5||hit,1||end".
-						val = pair.Key + "||" + pair.Value;
+						val = pair.Key.ToString(System.Globalization.CultureInfo.InvariantCulture) + "||" + pair.Value;
 					}
 					else
 					{
-						val = val + "," + pair.Key + "||" + pair.Value;
+						val = val + "," + pair.Key.ToString(System.Globalization.CultureInfo.InvariantCulture) + "||" + pair.Value;
 					}
 				}
 				attril.Value = val;
@@ -392,7 +392,7 @@ public class SkillConfig
 				attril = doc.CreateAttribute("start_time");
 				// start_time is written with the current culture, matching the culture-dependent
 				// parse in loadSkill.
-				attril.Value = atom.start_time.ToString();
+				attril.Value = atom.start_time.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				atom_Node.Attributes.Append(attril);
 
 				attril = doc.CreateAttribute("script_name");

@@ -42,7 +42,8 @@ public class SkillGenPrefabAction : BaseSkillAction {
 			GameObject go = Instantiate(res) as GameObject;
 			if( attach_owner ){
 				// An attached effect follows the caster and is added to the sequence's effects, so
-				// a SkillSequenceAction must be on this object.
+				// a SkillSequenceAction must be on the owner. This action is gone by now, so the
+				// owner is asked.
 				go.transform.parent = cntl.transform;
 				go.transform.localPosition = Vector3.zero;
 				// Tilt 15 degrees by facing; detached effects are also turned 180 degrees when
@@ -52,7 +53,7 @@ public class SkillGenPrefabAction : BaseSkillAction {
 				}else{
 					go.transform.localEulerAngles = new Vector3( eular.x + 15.0f ,eular.y , eular.z );
 				}
-				GetComponent<SkillSequenceAction>().effects.Add(go);
+				owner.GetComponent<SkillSequenceAction>().effects.Add(go);
 			}else{
 				go.transform.localPosition = cntl.transform.localPosition;
 				if( owner.transform.Find("body").localScale.x == -1f ){

@@ -209,7 +209,7 @@ public class SkillGenPrefabAndColliderAction : BaseSkillAction
 				
 			}else{
 				prefab.transform.localEulerAngles = new Vector3(eular.x+15, eular.y, eular.z);	
-				
+				prefab.transform.localScale = scale;
 			}
 			DelayDestroyObjectAction destroy_action = prefab.AddComponent<DelayDestroyObjectAction>();
 			// Without auto_destroy the effect still lives only 5 seconds, e.g. auto_destroy with
@@ -275,8 +275,9 @@ public class SkillGenPrefabAndColliderAction : BaseSkillAction
 							
 							move2.collider_trigger = delegate(BaseControl target_cntl2){
 								
-								// This path loads hit_effect_name2 without checking that it is
-								// set, unlike the empty-object path below.
+								// As on the empty-object path below, a hit effect loads only
+								// when hit_effect_name2 is set.
+								if(!string.IsNullOrEmpty(this.hit_effect_name2))
 								ResourceHelper.Instantiate("effect/"+hit_effect_name2,"effect/"+hit_effect_name2,delegate(string hitname2,Object hitres2){
 									GameObject hit2 = Instantiate(hitres2) as GameObject;
 									// Parented to the target so the hit effect follows it;

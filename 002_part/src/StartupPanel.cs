@@ -70,12 +70,11 @@ public class StartupPanel : PanelBase
 	{
 		base.deactivePanel();
 
-		// Found by the name "vs" anywhere in the scene, which matches the name given to the
-		// spawned effect.
-		GameObject go = GameObject.Find("vs");
+		// The spawned effect is named "vs" and sits under this panel's own "vs" child.
+		Transform go = transform.Find("vs/vs");
 		if(go != null)
 		{
-			Destroy(go);
+			Destroy(go.gameObject);
 		}
 	}
 }

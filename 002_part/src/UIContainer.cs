@@ -17,8 +17,9 @@ public class UIContainer : MonoBehaviour {
 
 	void Start () {
 
-		// The layout is authored at 960x640 (ratio 1.5). Only when the screen is relatively wider
-		// than that is the container scaled, e.g. 1136x640 gives 1.775 / 1.5 ≈ 1.18.
+		// The layout is authored at 960x640 (ratio 1.5) and keeps its height. A relatively wider
+		// screen only shows more at the sides; a narrower one shrinks the container to fit its
+		// width, e.g. 960x720 gives 1.333 / 1.5 ≈ 0.89.
 		float aspect = 960.0f / UnityEngine.Screen.width;
 		float aspect2 = 640.0f / UnityEngine.Screen.height;
 		if (aspect < aspect2) {

@@ -223,9 +223,11 @@ public class Zone : MonoBehaviour {
                 HpPanel.instance.transform.Find("Join/2").gameObject.SetActive(true);
             }
         }
-        // The mode is reset to single player. processCamera then attaches the one-player camera
-        // watcher, and spawning resumes.
-        Game.playerType = GamePlayerType.P1;
+        // Unless both players are alive again, the mode is reset to single player. processCamera
+        // then attaches the matching camera watcher, and spawning resumes.
+        if (Game.playerObject == null || Game.playerObject.GetComponent<BaseControl>().hp <= 0 || Game.player2Object == null || Game.player2Object.GetComponent<BaseControl>().hp <= 0) {
+            Game.playerType = GamePlayerType.P1;
+        }
 
         HpPanel.instance.transform.Find("Join/Counter").gameObject.SetActive(false);
         HpPanel.instance.transform.Find("Join/3").gameObject.SetActive(false);
@@ -293,9 +295,9 @@ public class Zone : MonoBehaviour {
                     // The seconds since this stage's Zone started.
                     monster_killed_speed = (int)(Time.time - start_time);
 
-                    // Integer division truncates the result. For example, 7 / 10 gives 0. A zero
-                    // total exist time yields 0 rather than a divide-by-zero exception.
-                    CopyScorePanel.mfcontinuSkillRote = para1 != 0 ? combo_rate / para1 : 0;
+                    // For example 7 / 10 gives 0.7. A zero total exist time yields 0 rather than a
+                    // divide-by-zero exception.
+                    CopyScorePanel.mfcontinuSkillRote = para1 != 0 ? combo_rate / (float)para1 : 0;
                     CopyScorePanel.mIclearanceTime = monster_killed_speed;
 
                     CopyScorePanel.mIhightDoubleHit = ComboPanel.instance.max_combo;
@@ -416,7 +418,8 @@ public class Zone : MonoBehaviour {
         // With one player, a death opens the join prompt and starts the revive countdown once;
         // isReviveCounter stops a second countdown. In Endless mode the run ends at once instead.
         // CancelInvoke stops further wave checks until the countdown restarts them.
-        if (Game.playerType == GamePlayerType.P1 && Game.playerObject.GetComponent<BaseControl>().hp <= 0) {
+        // Player 1 may be gone while player 2 plays on alone after the countdown.
+        if (Game.playerType == GamePlayerType.P1 && Game.playerObject != null && Game.playerObject.GetComponent<BaseControl>().hp <= 0) {
             CopyResultPanel.win = false;
 
             if (Game.gameMode != GameModeType.Endless) {
@@ -765,13 +768,13 @@ public class Zone : MonoBehaviour {
                 Application.Quit();
             };
             MessagePanel.delegateCancelButtonClick = delegate() {
-                Time.timeScale = 1f;
+                Time.timeScale = 1.15f;
                 activeAllMonsters(true);
                 enabled = true;
                 InvokeRepeating("checkBornMonster", 2.0F, 1F);
             };
-            // timeScale is set to 0 while the quit prompt shows. The cancel path restores it to 1,
-            // not to the 1.15 that prepare sets.
+            // timeScale is set to 0 while the quit prompt shows. The cancel path restores the 1.15
+            // that prepare sets.
             Time.timeScale = 0f;
             UIContainer.getInstance().activePanel("MessagePanel", true, true, true, false, false, false);
         };
@@ -810,9 +813,8 @@ public class Zone : MonoBehaviour {
             }
         }
         if (Game.playerType == GamePlayerType.P2) {
-            // This check needs more than 30 gold, a strict test, while the countdown path accepts
-            // exactly 30.
-            if (Bag.gold > 30) {
+            // A revive costs 30 gold, as on the countdown path.
+            if (Bag.gold >= 30) {
                 //键盘绑定复活功能
                 if (Game.playerObject != null && Game.playerObject.GetComponent<BaseControl>().hp <= 0 && SdkUtil.getkeyData(0, 24, false, true) == 100) {
                     Bag.gold -= 30;
@@ -877,9 +879,9 @@ public class Zone : MonoBehaviour {
         // Remove returns false for an id already taken out or one never registered. That guard
         // keeps a second death report from giving a second drop.
         if (batch != null && batch.monsterIds.Remove(cntl.monsterid)) {
-            // An empty batch is removed from the list so that checkBornMonster can see "no live
-            // batches" and end the stage.
-            if (batch.monsterIds.Count == 0) {
+            // An empty batch whose entry has no monster still to spawn is removed from the list,
+            // so that checkBornMonster can see "no live batches" and end the stage.
+            if (batch.monsterIds.Count == 0 && cntl.raw.count == 0) {
                 batchMonsters.Remove(batch);
             }
 

@@ -39,6 +39,5 @@ namespace UnityEngine {
 		Mouse0 = 323, Mouse1, Mouse2,
 		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
 		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton13 = 343, JoystickButton14,
-		Joystick4Button4 = 414, Joystick4Button5,
 	}
 }
