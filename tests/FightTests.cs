@@ -196,6 +196,9 @@ public class FightTests : GameTest {
 		Assert.Equal(2, Game.player.getVocation());
 		runUntil(() => monsters().Any(m => m.fsm != null), 6f);
 		pad(13);
+		// The bolt flies right at its configured scale.
+		Assert.True(runUntil(() => find("fireball(Clone)") != null, 1f));
+		Assert.Equal(Vector3.one * 1.5f, find("fireball(Clone)").localScale);
 		Func<MonsterControl> hit = () => monsters().FirstOrDefault(m => m.fsm != null && m.fsm.current() is MonsterFSMHurtBackState);
 		Assert.True(runUntil(() => hit() != null, 3f));
 		MonsterControl knocked = hit();
@@ -217,7 +220,12 @@ public class FightTests : GameTest {
 		Assert.False(p.isInAngry);
 		shoulder(15);
 		Assert.True(find("HpPanel/Panel/Angry").gameObject.activeSelf);
-		shoulder(17);
+		// A standard pad's R2 is its trigger axis.
+		Host.setAxis("Axis 8", 1);
+		Host.step();
+		Host.setAxis("Axis 8", 0);
+		Host.step();
+		Host.run(0.3f);
 		Assert.True(p.isInAngry);
 		Assert.NotNull(p.GetComponent<AngryBuff>());
 		Assert.NotNull(p.transform.Find("baoqi"));
@@ -260,6 +268,14 @@ public class FightTests : GameTest {
 		pad(15);
 		Assert.Equal(80, p.atk);
 		Assert.Single(p.GetComponents<AttrBuff>());
+
+		// A standard pad's R1 trigger axis steps once per 0.3 s while held.
+		Host.run(0.3f);
+		int sel = HpPanel.instance.P1Selected;
+		Host.setAxis("Axis 9", 1);
+		Host.run(0.2f);
+		Host.setAxis("Axis 9", 0);
+		Assert.Equal((sel + 1) % ItemConfig.getInstance().getAll().Length, HpPanel.instance.P1Selected);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -102,7 +103,11 @@ public class FlowTests : GameTest {
 		PlayerControl player = Game.playerObject.GetComponent<PlayerControl>();
 		player.hp = 640;
 		player.mp = 40;
-		Host.run(1.2f);
+		// The teleport effect shows while the jump runs, and goes with it.
+		Host.run(0.2f);
+		Assert.NotNull(player.transform.Find("chuansongjinru"));
+		Host.run(1f);
+		Assert.Null(Game.playerObject.transform.Find("chuansongjinru"));
 
 		Assert.Equal(102, Zone.stage.id);
 		player = Game.playerObject.GetComponent<PlayerControl>();
@@ -118,6 +123,16 @@ public class FlowTests : GameTest {
 		Zone.instance.gotoNextStage();
 		Host.run(0.1f);
 		float entered = Time.time;
+		// The last entry's second monster comes 8 s after its first: killing the first wins nothing yet.
+		bool first = false;
+		for (int i = 0; i < 40 && !first; i++) {
+			Host.run(0.5f);
+			first = GameObject.Find("_Monster") != null && GameObject.Find("_Monster").GetComponentsInChildren<MonsterControl>().Any(m => m.batchIdx == 2 && m.canBeAttacked);
+			hitAll();
+		}
+		Host.run(1.5f);
+		Assert.False(Game.pass);
+		ComboPanel.instance.combo_duration_time = 5;
 		killAll();
 		Assert.True(active("CopyResultPanel"));
 		Assert.NotNull(panel("CopyResultPanel").transform.Find("win"));
@@ -130,6 +145,10 @@ public class FlowTests : GameTest {
 		Assert.InRange(CopyScorePanel.mIclearanceTime, (int)(cleared - entered) - 3, (int)(cleared - entered));
 		Assert.Equal(TimeUtil.secondsToString(CopyScorePanel.mIclearanceTime), label("CopyScorePanel", "ScroeInfo/ClearanceTime/Value"));
 		Assert.Equal(ComboPanel.instance.max_combo.ToString(), label("CopyScorePanel", "ScroeInfo/HightDoubleHit/Value"));
+		// The combo share of the monsters' time, a fraction.
+		float rate = (int)ComboPanel.instance.combo_duration_time / (float)(int)Zone.total_monster_exist_time;
+		Assert.InRange(rate, 0.01f, 1f);
+		Assert.Equal(rate.ToString("0.00") + "%", label("CopyScorePanel", "ScroeInfo/ContinuSkillRote/Value"));
 
 		Host.run(5f);
 		Assert.Equal("SelectCopyScene", Host.loadedLevel);
@@ -249,6 +268,47 @@ public class FlowTests : GameTest {
 			Host.setPadKey(1, 10, 0);
 			Assert.NotNull(p2.GetComponent<SkillSequenceAction>());
 			Assert.Null(p1.GetComponent<SkillSequenceAction>());
+		} finally {
+			Game.useStandardJoy = true;
+		}
+	}
+
+	/// <summary>
+	/// Both fall; pad P's key 24 revives its player for 30 gold while the countdown runs.
+	/// </summary>
+	static void bothFall(params int[] revive) {
+		PlayerControl p1 = Game.playerObject.GetComponent<PlayerControl>();
+		PlayerControl p2 = Game.player2Object.GetComponent<PlayerControl>();
+		p1.damage(100000, p2.gameObject);
+		p2.damage(100000, p1.gameObject);
+		Host.run(1.5f);
+		foreach (int pad in revive) {
+			Host.setPadKey(pad, 24, 100);
+			Host.step();
+			Host.setPadKey(pad, 24, 0);
+		}
+		Host.run(10f);
+	}
+
+	[Fact]
+	public void theCoopCountdownKeepsTwoPlayersWhenBothReviveAndPlaysOnWithTheOneWhoDid() {
+		Game.useStandardJoy = false;
+		try {
+			enter(coop: true);
+			Bag.gold = 90;
+			bothFall(0, 1);
+			Assert.Equal(30, Bag.gold);
+			Assert.Equal(GamePlayerType.P2, Game.playerType);
+			Assert.NotNull(Camera.main.transform.parent.GetComponent<Watch2PlayersBehaviour>());
+
+			GameObject p2 = Game.player2Object;
+			bothFall(1);
+			Assert.Equal(0, Bag.gold);
+			Assert.True(Game.playerObject == null);
+			Assert.Equal(GamePlayerType.P1, Game.playerType);
+			// The waves go on for player 2 alone.
+			Host.run(3f);
+			Assert.True(p2 != null && p2.GetComponent<PlayerControl>().hp > 0);
 		} finally {
 			Game.useStandardJoy = true;
 		}

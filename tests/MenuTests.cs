@@ -277,8 +277,12 @@ public class MenuTests : GameTest {
 		Assert.Equal("rat_2", sprite("2P/Panel2/Name/Title"));
 		Assert.NotNull(GameObject.Find("Model1/Player"));
 		Assert.NotNull(GameObject.Find("Model2/Player"));
-		press(KeyCode.Return);
-		Host.run(2f);
+		// Return held repeats, but the models grow for the exit once.
+		Host.setKey(KeyCode.Return, true);
+		Host.run(0.5f);
+		Host.setKey(KeyCode.Return, false);
+		Assert.Equal(2, GameObject.Find("Model1/Player").GetComponents<TweenScale>().Length);
+		Host.run(1.5f);
 		Assert.Equal("SelectCopyScene", Host.loadedLevel);
 	}
 

@@ -82,10 +82,19 @@ public class ShopTests : GameTest {
 		Assert.Equal("100", input.value);
 		input.value = "0";
 		Assert.Equal("1", input.value);
+		// An emptied field confirms the count last shown.
+		input.value = "";
+		select();
+		Host.run(0.5f);
+		Assert.False(UIContainer.getInstance().isPanelActive("ShopBuyCountPanel"));
+		Assert.Equal(1, Bag.findByType(ItemType.Hp).count);
+		Assert.Equal(50, Bag.gold);
+		select();
+		input = ShopBuyCountPanel.instance.transform.Find("Input").GetComponent<UIInput>();
 		input.value = "3";
 		select();
 		Assert.Equal("金币不足，请充值", text(MessagePanel.instance, "TitleLabel"));
-		Assert.Equal(100, Bag.gold);
+		Assert.Equal(50, Bag.gold);
 		select();
 		Host.run(0.5f);
 		Assert.Equal("100金币", text(shop, list + "Item01/Label"));

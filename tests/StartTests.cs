@@ -12,11 +12,23 @@ public class StartTests : GameTest {
 
 	[Fact]
 	public void startupLoadsTheTablesAndOpensTheTitle() {
+		// Before its first track has loaded, the music manager has no source and still answers.
+		MusicManager.prepare();
+		MusicManager.getInstance().setVolume(0.5f);
+		MusicManager.getInstance().stop();
+		Assert.Equal(0f, MusicManager.getInstance().getVolume());
 		start();
 		Assert.Equal("LoginScene", Host.loadedLevel);
 		Assert.NotNull(SceneMapConfig.findById("101"));
 		Assert.NotNull(SkillConfig.findSkill("10100"));
 		Assert.True(UIContainer.getInstance().isPanelActive("EnterPanel"));
+
+		// A url missing from the resource table is dropped, and the loads queued after it go on.
+		Object loaded = null;
+		ResourceHelper.Instantiate("none", "effect/none", (name, res) => loaded = res);
+		ResourceHelper.Instantiate("vs", "effect/vs", (name, res) => loaded = res);
+		Host.run(0.5f);
+		Assert.Equal("vs", loaded.name);
 	}
 
 	[Fact]

@@ -157,24 +157,31 @@ public class ToolTests : GameTest {
 		string atoms(SkillTemplate s) {
 			return string.Join(";", s.atoms.Select(a => a.name + a.start_time + a.script_name + string.Join(",", a.script_params.Select(p => p.Key + "=" + p.Value.GetType().Name + p.Value))));
 		}
-		string[] skills = SkillConfig.getAllSkills().OrderBy(s => s.id).Select(s => s.id + atoms(s)).ToArray();
-		SkillConfig.saveSkills(file);
-		SkillConfig.loadSkillFromDisk(file);
-		Assert.Equal(skills, SkillConfig.getAllSkills().Select(s => s.id + atoms(s)));
+		// The skill files read the same where a comma is the decimal mark.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try {
+			string[] skills = SkillConfig.getAllSkills().OrderBy(s => s.id).Select(s => s.id + atoms(s)).ToArray();
+			SkillConfig.saveSkills(file);
+			SkillConfig.loadSkillFromDisk(file);
+			Assert.Equal(skills, SkillConfig.getAllSkills().Select(s => s.id + atoms(s)));
 
-		SkillEffectTemplate effect = new SkillEffectTemplate { name = "fire", prefab_name = "fireball", source_mono_name = "A", effect_mono_name = "B", trigger_mono_name = "C", result_mono_name = "D" };
-		effect.source_params.Add(new KeyValuePair<string, object>("offset", new Vector3(1, 2.5f, 0)));
-		effect.result_params.Add(new KeyValuePair<string, object>("damage", 1.5f));
-		effect.events.Add(new KeyValuePair<float, string>(0.5f, "hit"));
-		effect.events.Add(new KeyValuePair<float, string>(1f, "end"));
-		SkillConfig.addEffect(effect);
-		SkillConfig.saveEffects(file);
-		SkillConfig.loadEffectsFromDisk(file);
-		SkillEffectTemplate read = SkillConfig.findEffect("fire");
-		Assert.NotSame(effect, read);
-		Assert.Equal((effect.prefab_name, effect.result_mono_name), (read.prefab_name, read.result_mono_name));
-		Assert.Equal(effect.source_params.Concat(effect.result_params), read.source_params.Concat(read.result_params));
-		Assert.Equal(effect.events, read.events);
+			SkillEffectTemplate effect = new SkillEffectTemplate { name = "fire", prefab_name = "fireball", source_mono_name = "A", effect_mono_name = "B", trigger_mono_name = "C", result_mono_name = "D" };
+			effect.source_params.Add(new KeyValuePair<string, object>("offset", new Vector3(1, 2.5f, 0)));
+			effect.result_params.Add(new KeyValuePair<string, object>("damage", 1.5f));
+			effect.events.Add(new KeyValuePair<float, string>(0.5f, "hit"));
+			effect.events.Add(new KeyValuePair<float, string>(1f, "end"));
+			SkillConfig.addEffect(effect);
+			SkillConfig.saveEffects(file);
+			SkillConfig.loadEffectsFromDisk(file);
+			SkillEffectTemplate read = SkillConfig.findEffect("fire");
+			Assert.NotSame(effect, read);
+			Assert.Equal((effect.prefab_name, effect.result_mono_name), (read.prefab_name, read.result_mono_name));
+			Assert.Equal(effect.source_params.Concat(effect.result_params), read.source_params.Concat(read.result_params));
+			Assert.Equal(effect.events, read.events);
+		} finally {
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	static XmlDocument xml(string file) {
@@ -361,8 +368,11 @@ public class ToolTests : GameTest {
 		Host.setAxis("Axis 1", 0);
 		Assert.NotEmpty(Host.meshesDrawn);
 		Assert.All(Host.meshesDrawn, m => Assert.True(m.position.x < cntl.transform.position.x && m.material.name.StartsWith("101_ghost")));
+		Material faded = Host.meshesDrawn[0].material;
 		Host.run(1f);
 		Assert.Empty(Host.meshesDrawn);
+		// Each after-image's own material goes with it.
+		Assert.False(faded);
 	}
 
 	[Fact]
@@ -391,20 +401,29 @@ public class ToolTests : GameTest {
 			File.Copy(f, to);
 		}
 		Directory.CreateDirectory(Path.Combine(data, "StreamingAssets"));
+		// A first run: Startup's firstUpdate with the copied data.
+		void firstRun() {
+			try {
+				Host.dataPath = data;
+				Host.platform = RuntimePlatform.WindowsEditor;
+				GameObject boot = new GameObject("Startup");
+				boot.AddComponent<Startup>().enabled = false;
+				Config.loadFile();
+				boot.SendMessage("firstUpdate");
+				Host.run(2f);
+			} finally {
+				Host.dataPath = null;
+			}
+		}
+		// Without the archive the download fails: nothing is unpacked, recorded or started.
+		firstRun();
+		Assert.Equal(0, GameDataManager.instance.gameData.res_version);
+		Assert.NotEqual("LoginScene", Host.loadedLevel);
+		restart();
 		using (ZipArchive zip = ZipFile.Open(Path.Combine(data, "StreamingAssets", "res1.zip"), ZipArchiveMode.Create)) {
 			using (StreamWriter w = new StreamWriter(zip.CreateEntry("res/version.txt").Open())) w.Write("1");
 		}
-		try {
-			Host.dataPath = data;
-			Host.platform = RuntimePlatform.WindowsEditor;
-			GameObject boot = new GameObject("Startup");
-			boot.AddComponent<Startup>().enabled = false;
-			Config.loadFile();
-			boot.SendMessage("firstUpdate");
-			Host.run(2f);
-		} finally {
-			Host.dataPath = null;
-		}
+		firstRun();
 		Assert.Equal("1", File.ReadAllText(Path.Combine(saveDir, "res", "version.txt")));
 		Assert.False(File.Exists(Path.Combine(Application.temporaryCachePath, "update.zip")));
 		GameDataManager.instance.load();
