@@ -20,8 +20,8 @@ public class OggResource : Resource {
 
     public override Boolean implement() {
         if (base.implement()) {
-            // threeD chooses a 3D clip and stream a streamed one. Every waiting callback gets the clip, and the list is then
-            // emptied so none runs twice.
+            // threeD chooses a 3D clip and stream a streamed one. Every waiting callback gets the
+            // clip, and the list is then emptied so none runs twice.
             clip = www.GetAudioClip(threeD, stream);
             parse(clip);
 

@@ -350,6 +350,7 @@ public class SelectCharacterPanel2PPanel : MonoBehaviour
     /// </summary>
     IEnumerator actionEnter()
     {
+        // Entered once: no more keys, and the countdown stops.
         enabled = false;
         CancelInvoke();
         Transform player = GameObject.Find("Model1").transform.Find("Player");
