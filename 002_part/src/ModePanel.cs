@@ -231,8 +231,8 @@ public class ModePanel : PanelBase
         tween_scale.enabled = true;
 
         tween_scale.ResetToBeginning();
-        // finish is set to run when the tween ends and again by Invoke after 1.5 seconds, so it
-        // can run twice.
+        // finish is set to run when the tween ends and by Invoke after 1.5 seconds; the first
+        // closes and destroys this panel, which cancels the other.
         tween_scale.callWhenFinished = "finish";
         tween_scale.eventReceiver = gameObject;
 
