@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class QiangHuaPanelAction : MonoBehaviour
 {
@@ -30,9 +29,4 @@ public class QiangHuaPanelAction : MonoBehaviour
                 break;
         }
     }
-
-    /// <summary>
-    /// Declared but not used in this class.
-    /// </summary>
-    static Dictionary<string, int> gy;
 }

@@ -23,7 +23,6 @@ public class ShopPanel : PanelBase
     public static OnButtonClick onClose = null;
     public static bool directRecharge = false;
     public static bool directModel = false;
-    static OnButtonClick gz;
 
     void Start()
     {

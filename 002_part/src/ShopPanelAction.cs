@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class ShopPanelAction : MonoBehaviour
 {
-    private static Dictionary<string, int> hj;
-
 
     void Start()
     {

@@ -1,13 +1,11 @@
 using UnityEngine;
 using Schemas;
 
+/// <summary>
+/// Loads configuration and the core player resources, then moves to the login scene.
+/// </summary>
 public class Startup:MonoBehaviour
 {
-	/// <summary>
-	/// Loads configuration and the core player resources, then moves to the login scene.
-	/// </summary>
-	static onResourceGroupLoadFinish gg;
-	
 	// Use this for initialization
 	void Start ()
 	{
