@@ -55,7 +55,7 @@ public class CopyConfig
     /// <summary>
     /// Orders levels by ascending list_num.
     /// </summary>
-    static System.Comparison<Schemas.CopyConfigCopy> hr = new System.Comparison<Schemas.CopyConfigCopy>(
+    static System.Comparison<Schemas.CopyConfigCopy> compareByListNum = new System.Comparison<Schemas.CopyConfigCopy>(
         delegate(Schemas.CopyConfigCopy x, Schemas.CopyConfigCopy y)
         {
             return x.list_num.CompareTo(y.list_num);
@@ -74,7 +74,7 @@ public class CopyConfig
                 return obj.group_id == groupId;
             })
         );
-        copyList.Sort(hr);
+        copyList.Sort(compareByListNum);
         return copyList;
     }
 

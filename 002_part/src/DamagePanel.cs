@@ -107,10 +107,10 @@ public class DamagePanel : MonoBehaviour {
 		
 		Vector3 t1 = new Vector3(pos.x, pos.y + size_y, pos.z); 
 		
-		GameObject camera_camera = UIContainer.getInstance().transform.Find("Camera").gameObject;
+		GameObject ui_camera = UIContainer.getInstance().transform.Find("Camera").gameObject;
 		
 		Vector3 headPos = UnityEngine.Camera.main.WorldToViewportPoint(t1);
-		headPos = camera_camera.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(headPos);
+		headPos = ui_camera.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(headPos);
 		
 		headPos.z = 0;
 		

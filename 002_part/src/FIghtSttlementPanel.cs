@@ -56,23 +56,23 @@ public class FIghtSttlementPanel : PanelBase
 		int OtherSidePoint = 0;
 		int MyselfPoint = 0;
 
-		Schemas.InitConfigCareer placeHolder = CareerFoundConfigData.getInstance().getCareerConfigByID(Game.player.getVocation());
-		if(placeHolder != null)
+		Schemas.InitConfigCareer myselfCareer = CareerFoundConfigData.getInstance().getCareerConfigByID(Game.player.getVocation());
+		if(myselfCareer != null)
 		{
-			setSpriteName ("Myself/Panel/HeadIcon", placeHolder.icon_name + "_small");
+			setSpriteName ("Myself/Panel/HeadIcon", myselfCareer.icon_name + "_small");
 		}
-		Schemas.InitConfigCareer placeHolder1 = CareerFoundConfigData.getInstance().getCareerConfigByID(ArenaPanel.mIOtherSideCareerType);
-		if(placeHolder1 != null)
+		Schemas.InitConfigCareer otherSideCareer = CareerFoundConfigData.getInstance().getCareerConfigByID(ArenaPanel.mIOtherSideCareerType);
+		if(otherSideCareer != null)
 		{
-			setSpriteName ("OtherSide/Panel/HeadIcon", placeHolder1.icon_name + "_small");
+			setSpriteName ("OtherSide/Panel/HeadIcon", otherSideCareer.icon_name + "_small");
 		}
 		// Compared as text, so the winner id must match the player id's ToString form. The loser's
 		// head icon button is disabled.
 		if (ArenaPanel.mWinPlayerID == Game.player.getId().ToString()) {
-			UIButton placeholder1 = transform.Find ("OtherSide/Panel/HeadIcon").GetComponent<UIButton> ();
-			if(placeholder1 != null)
+			UIButton otherSideHeadIcon = transform.Find ("OtherSide/Panel/HeadIcon").GetComponent<UIButton> ();
+			if(otherSideHeadIcon != null)
 			{
-				placeholder1.isEnabled = false;
+				otherSideHeadIcon.isEnabled = false;
 			}
 			setSpriteName ("Myself/Panel/Frame", "icon_1");
 			setSpriteName ("Myself/WinOrFail", "win");
@@ -84,10 +84,10 @@ public class FIghtSttlementPanel : PanelBase
 			setLabelText ("Myself/Point", "竞技点  " + MyselfPoint.ToString ());
 			setLabelText ("OtherSide/Point", "竞技点  " + OtherSidePoint.ToString ());
 		} else {
-			UIButton placeholder = transform.Find ("Myself/Panel/HeadIcon").GetComponent<UIButton> ();
-			if(placeholder != null)
+			UIButton myselfHeadIcon = transform.Find ("Myself/Panel/HeadIcon").GetComponent<UIButton> ();
+			if(myselfHeadIcon != null)
 			{
-				placeholder.isEnabled = false;
+				myselfHeadIcon.isEnabled = false;
 			}
 			setSpriteName ("Myself/Panel/Frame", "icon_2");
 			setSpriteName ("Myself/WinOrFail", "failure");

@@ -109,26 +109,26 @@ public class NpcConfig
 			new GameObject("_Npc");
 		}
 
-		GameObject monster_cover = Object.Instantiate(Resources.Load("Npc/npc")) as GameObject;
-		monster_cover.transform.name = config.name;
-		monster_cover.transform.parent = GameObject.Find("_Npc").transform;
-		monster_cover.transform.localPosition = Vector3.zero;
-		monster_cover.transform.localEulerAngles = Vector3.zero;
-		monster_cover.transform.localScale = Vector3.one;
+		GameObject npc_cover = Object.Instantiate(Resources.Load("Npc/npc")) as GameObject;
+		npc_cover.transform.name = config.name;
+		npc_cover.transform.parent = GameObject.Find("_Npc").transform;
+		npc_cover.transform.localPosition = Vector3.zero;
+		npc_cover.transform.localEulerAngles = Vector3.zero;
+		npc_cover.transform.localScale = Vector3.one;
 
 		// The body is parented with zeroed local transform, so it sits exactly on the shell; cb
 		// fires only after the model resource has loaded.
 		ResourceHelper.Instantiate("npc/"+config.model_name, "npc/"+config.model_name, delegate (string name, Object res) {
 			GameObject body = Object.Instantiate(res) as GameObject;
 			body.transform.name = "body";
-			body.transform.parent = monster_cover.transform;
+			body.transform.parent = npc_cover.transform;
 			body.transform.localScale = Vector3.one;
 			body.transform.localPosition = Vector3.zero;
 			body.transform.localEulerAngles = new Vector3(0, 0, 0);
 
-			cb(name, monster_cover);
+			cb(name, npc_cover);
 		}, true, false);
 
-		return monster_cover;
+		return npc_cover;
 	}
 }

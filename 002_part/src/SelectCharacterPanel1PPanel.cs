@@ -45,9 +45,9 @@ public class SelectCharacterPanel1PPanel:MonoBehaviour
 	{
 		if(!need_input)
 			return;
-		float hor=Game.getLeftValue(0);
-		float vert=Game.getRightValue(0);
-		if(hor==-1){
+		float left=Game.getLeftValue(0);
+		float right=Game.getRightValue(0);
+		if(left==-1){
 			if(Time.time-last_key_ticket>=0.5f){
 				int index=sel-1;
 				if(index<0){
@@ -57,7 +57,7 @@ public class SelectCharacterPanel1PPanel:MonoBehaviour
 				selectPlayer(index);
 				last_key_ticket=Time.time;
 			}
-		}else if(vert==+1){
+		}else if(right==+1){
 			if(Time.time-last_key_ticket>=0.5f){
 				int index=sel+1;
 				// Moving right past the last configured character wraps to the first.

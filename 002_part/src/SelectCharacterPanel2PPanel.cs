@@ -60,11 +60,11 @@ public class SelectCharacterPanel2PPanel : MonoBehaviour
     private void processJoyStick(int idx)
     {
 
-        float v1 = Game.getLeftValue(idx);
-        float v2 = Game.getRightValue(idx);
+        float left = Game.getLeftValue(idx);
+        float right = Game.getRightValue(idx);
 
         // Only an exact -1 or 1 counts, so a stick held part way does not move the selection.
-        if (v1 == -1f)
+        if (left == -1f)
         {
             if (Time.time - last_key_ticket[idx] >= 0.5f)
             {
@@ -80,7 +80,7 @@ public class SelectCharacterPanel2PPanel : MonoBehaviour
                 last_key_ticket[idx] = Time.time;
             }
         }
-        else if (v2 == 1f)
+        else if (right == 1f)
         {
             if (Time.time - last_key_ticket[idx] >= 0.5f)
             {

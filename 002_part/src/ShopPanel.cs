@@ -232,16 +232,16 @@ public class ShopPanel : PanelBase
 
     private void buy(int count = 1, bool need_confirm = false)
     {
-        Schemas.ItemConfigItem items = ItemConfig.getInstance().getAll()[index];
+        Schemas.ItemConfigItem item = ItemConfig.getInstance().getAll()[index];
         if (!need_confirm)
         {
-            if (Bag.gold >= items.gold * count)
+            if (Bag.gold >= item.gold * count)
             {
                 activeBuyEffect();
                 SoundManager.getInstance().play(gameObject, "ui_get", false, false, false, 1, false);
-                Bag.gold -= items.gold * count;
+                Bag.gold -= item.gold * count;
                 setLabelText("GoldLabel/Value", Bag.gold.ToString());
-                Bag.updateCount((ItemType)items.type, count);
+                Bag.updateCount((ItemType)item.type, count);
                 updateBagItem();
                 Config.saveFile();
             }

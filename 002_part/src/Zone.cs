@@ -287,17 +287,17 @@ public class Zone : MonoBehaviour {
                     }
                 } else {
                     int combo_rate;
-                    int para1;
+                    int monster_exist_time;
                     int monster_killed_speed;
 
                     combo_rate = (int)ComboPanel.instance.combo_duration_time;
-                    para1 = (int)Zone.total_monster_exist_time;
+                    monster_exist_time = (int)Zone.total_monster_exist_time;
                     // The seconds since this stage's Zone started.
                     monster_killed_speed = (int)(Time.time - start_time);
 
                     // For example 7 / 10 gives 0.7. A zero total exist time yields 0 rather than a
                     // divide-by-zero exception.
-                    CopyScorePanel.mfcontinuSkillRote = para1 != 0 ? combo_rate / (float)para1 : 0;
+                    CopyScorePanel.mfcontinuSkillRote = monster_exist_time != 0 ? combo_rate / (float)monster_exist_time : 0;
                     CopyScorePanel.mIclearanceTime = monster_killed_speed;
 
                     CopyScorePanel.mIhightDoubleHit = ComboPanel.instance.max_combo;
@@ -631,14 +631,14 @@ public class Zone : MonoBehaviour {
             player.transform.localPosition = Game.playerObject.transform.localPosition;
             player.transform.localEulerAngles = Vector3.zero;
             player.transform.Find("body").localEulerAngles = new Vector3(0, 90, 0);
-            PlayerControl p1 = player.AddComponent<PlayerControl>();
-            p1.playerType = GamePlayerType.P2;
+            PlayerControl p2 = player.AddComponent<PlayerControl>();
+            p2.playerType = GamePlayerType.P2;
             Game.player2Object = player;
 
             player.SetActive(true);
 
-            p1.activeWeapon(0);
-            Bag.equipFace(p1);
+            p2.activeWeapon(0);
+            Bag.equipFace(p2);
 
             ResourceHelper.Instantiate("effect/jiaodiguangquan", "effect/jiaodiguangquan", delegate(string name, Object jt_res) {
                 GameObject jt_effect = Instantiate(jt_res) as GameObject;
@@ -1006,14 +1006,14 @@ public class Zone : MonoBehaviour {
                 player.transform.localPosition = new Vector3(scene.entry_x, scene.entry_y, scene.entry_z + 1);
                 player.transform.localEulerAngles = Vector3.zero;
                 player.transform.Find("body").localEulerAngles = new Vector3(0, 90, 0);
-                PlayerControl p1 = player.AddComponent<PlayerControl>();
-                p1.playerType = GamePlayerType.P2;
+                PlayerControl p2 = player.AddComponent<PlayerControl>();
+                p2.playerType = GamePlayerType.P2;
                 Game.player2Object = player;
             
                 player.SetActive(true);
                 processCamera();
                             
-                Bag.equipFace(p1);
+                Bag.equipFace(p2);
 
                 ResourceHelper.Instantiate("effect/jiaodiguangquan", "effect/jiaodiguangquan", delegate(string name, Object jt_res) {
                     GameObject jt_effect = Instantiate(jt_res) as GameObject;
