@@ -473,7 +473,7 @@ public class BaseControl : MonoBehaviour {
         if(dmg < 0) dmg = 0;
         // Crit chance rises with cri and falls with target level: cri 10 against level 5 gives 10
         // / 5 / 10 = 0.2.
-        float criRate = (float)cri / (float)target.level / 10f;
+        float criRate = (float)cri / target.level / 10f;
         //小于命中 命中
         if (UnityEngine.Random.Range(0f, 1f) > hitRate)
         {

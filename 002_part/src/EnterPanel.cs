@@ -110,7 +110,7 @@ public class EnterPanel : PanelBase {
 			action.duration=1;
 			action.enable ();
 
-			SpriteAlphaAction sa=((GameObject)obj.transform.Find("fire/LOGO").gameObject).AddComponent<SpriteAlphaAction>();
+			SpriteAlphaAction sa=obj.transform.Find("fire/LOGO").gameObject.AddComponent<SpriteAlphaAction>();
 			sa.to=0;
 			sa.duration=1;
 			sa.enable ();

@@ -115,7 +115,7 @@ public class HpPanel : PanelBase {
 		bool active1=false;
 		bool active2=false;
 		if (Game.playerObject != null) {
-			PlayerControl control = Game.playerObject.GetComponent<PlayerControl>() as PlayerControl;
+			PlayerControl control = Game.playerObject.GetComponent<PlayerControl>();
 			setSliderProgress ("Panel/HpBar", control.hp/(float)control.maxhp);
 			setSliderProgress ("Panel/MpBar", control.mp/(float)control.maxmp);
 			setSpriteName("Panel/Head/Icon",Game.getIconFromCareer(Game.player.getVocation()));
@@ -164,7 +164,7 @@ public class HpPanel : PanelBase {
 		}
 		
 		if (Game.player2Object != null) {
-			PlayerControl control = Game.player2Object.GetComponent<PlayerControl>() as PlayerControl;
+			PlayerControl control = Game.player2Object.GetComponent<PlayerControl>();
 			setSliderProgress ("Panel2/HpBar", control.hp/(float)control.maxhp);
 			setSliderProgress ("Panel2/MpBar", control.mp/(float)control.maxmp);
 			setSpriteName("Panel2/Head/Icon",Game.getIconFromCareer(Game.player2.getVocation()));

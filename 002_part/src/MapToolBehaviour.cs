@@ -32,14 +32,14 @@ public class MapToolBehaviour : MonoBehaviour
 	private void reposition(){
 		// Integer division: a partly filled last row is not counted in the height, so the grid is
 		// not centered vertically.
-		int total_row_count = (int)(transform.childCount/column_count);
+		int total_row_count = transform.childCount/column_count;
 		float total_width = cell_width * column_count;
 		float total_height = cell_height * total_row_count;
 		for(int i=0;i<transform.childCount;i++){
 			Transform child = transform.GetChild(i);
 			
 			int col = i%column_count;
-			int row = (int)(i/column_count);
+			int row = i/column_count;
 			
 			// Cells are centered on the object, row 0 at the top, e.g. 3 columns of width 2 give x
 			// -2, 0, 2.

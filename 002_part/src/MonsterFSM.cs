@@ -25,13 +25,13 @@ public class MonsterFSM : FSM {
 		if (states.ContainsKey(name)) {
             if (currentState != null) {
                 currentState.exit(this);
-                (currentState as MonsterFSMState).enabled = false;
+                currentState.enabled = false;
             }
 
 			currentState = states[name];
-            (currentState as MonsterFSMState).enabled = true;
+            currentState.enabled = true;
             (currentState as MonsterFSMState).this_fsm = this;
-			(currentState).enter(this);
+			currentState.enter(this);
 		}
 	}
 

@@ -92,8 +92,8 @@ public class PlayerControl : BaseControl
             
             InitConfigCareer data = CareerFoundConfigData.getInstance().getCareerConfigByID(record.getVocation());
             if (data != null) {
-                maxhp = (int)data.hp;
-                maxmp = (int)data.mpMax;
+                maxhp = data.hp;
+                maxmp = data.mpMax;
             }
            
             // The banner loads in a callback, so it may not exist yet here.

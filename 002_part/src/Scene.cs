@@ -25,7 +25,7 @@ public class Scene : MonoBehaviour {
 		srpg.grid.col = map.col;
 		srpg.grid.row = map.row;
 		// 初始化tile数组
-		srpg.tiles = new byte[(int)map.row+1,(int)map.col+1];
+		srpg.tiles = new byte[map.row+1,map.col+1];
 		int index = 0;
 		// The tiles string must hold at least row × col comma-separated byte values in row-major
 		// order. Fewer values throw out of range, and any value outside 0 to 255 makes byte.Parse

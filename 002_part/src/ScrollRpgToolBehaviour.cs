@@ -173,12 +173,12 @@ public class ScrollRpgToolBehaviour : MonoBehaviour
 		{
 			if(obstacle == true){
 				// Sets the obstacle bit and keeps the see-through bit.
-				this.tiles[row, col] = (byte)((int)(this.tiles [row, col] ) | 2);
+				this.tiles[row, col] = (byte)(this.tiles [row, col] | 2);
 			}
 			else
 			{
 				// Clearing keeps only the see-through bit.
-				this.tiles[row,col]= (byte)((int)(this.tiles [row, col] ) & 4);
+				this.tiles[row,col]= (byte)(this.tiles [row, col] & 4);
 			}
 		}
 		else
@@ -215,12 +215,12 @@ public class ScrollRpgToolBehaviour : MonoBehaviour
 		{
 			if(semitrans == true){
 				// Sets the see-through bit and keeps the obstacle bit.
-				this.tiles[row, col] = (byte)((int)(this.tiles [row, col] ) | 4);
+				this.tiles[row, col] = (byte)(this.tiles [row, col] | 4);
 			}
 			else
 			{
 				// Clearing keeps only the obstacle bit.
-				this.tiles[row,col]= (byte)((int)(this.tiles [row, col] ) & 2);
+				this.tiles[row,col]= (byte)(this.tiles [row, col] & 2);
 			}
 		}
 		else
@@ -252,11 +252,11 @@ public class ScrollRpgToolBehaviour : MonoBehaviour
 
 	public bool isObstalce(int row,int col){
 		// True when the bit 2 is set.
-		return (int)(this.tiles[row,col]) == ((int)(this.tiles [row, col] ) | 2);
+		return this.tiles[row,col] == (this.tiles [row, col] | 2);
 	}
 
 	public bool isSemiTrans(int row,int col){
-		return (int)(this.tiles[row,col]) == ((int)(this.tiles [row, col] ) | 4);
+		return this.tiles[row,col] == (this.tiles [row, col] | 4);
 	}
 	
 	void OnRenderObject ()

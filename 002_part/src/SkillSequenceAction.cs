@@ -91,7 +91,7 @@ public class SkillSequenceAction : MonoBehaviour {
 				SkillAtomTemplate atom = atoms[0];
 				// Starts every atom whose time is reached this frame, e.g. start_time 45 starts at
 				// 1.5 seconds.
-				if(((float)atom.start_time)/30.0f <= time){
+				if(atom.start_time/30.0f <= time){
 						Dictionary<string,object> add_params = new Dictionary<string, object>();
 						
 						foreach(KeyValuePair<string,object> pair in atom.script_params){
@@ -148,7 +148,7 @@ public class SkillSequenceAction : MonoBehaviour {
 		atoms.Sort(delegate(SkillAtomTemplate x, SkillAtomTemplate y) {return x.start_time.CompareTo(y.start_time);});
 		
 		// Throws on an empty atom list.
-		max_ticket = ((float)atoms[atoms.Count-1].start_time) / 30.0f + 3;
+		max_ticket = atoms[atoms.Count-1].start_time / 30.0f + 3;
 		
 	}
 }
