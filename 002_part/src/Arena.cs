@@ -164,8 +164,7 @@ public class Arena : MonoBehaviour {
 		},(offset,total,current)=>{
 			if(LoadingPanel.instance != null){
 				// The cast to float keeps the division from truncating; 3 of 12 items gives 0.25.
-				float _progress = (float)offset/total;
-				LoadingPanel.instance.upateSliderProgress(_progress,current);
+				LoadingPanel.instance.upateSliderProgress((float)offset/total,current);
 			}
 		});
 	}

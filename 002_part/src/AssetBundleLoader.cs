@@ -35,8 +35,7 @@ public class AssetBundleLoader : MonoBehaviour {
     }
 
     public static bool IsShader(string name) {
-        Shader shader = Shader.Find(name);
-        return shader != null;
+        return Shader.Find(name) != null;
     }
 
     /// <summary>

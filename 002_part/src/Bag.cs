@@ -60,10 +60,9 @@ public class Bag  {
 	/// </summary>
 	public static Equip findEquipById(string id)
 	{
-		Equip equip = equips.Find(delegate(Equip obj) {
+		return equips.Find(delegate(Equip obj) {
 			return obj.id == id;
 		});
-		return equip;
 	}
 
     /// <summary>

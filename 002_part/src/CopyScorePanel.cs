@@ -45,13 +45,11 @@ public class CopyScorePanel : PanelBase
 	{
 		//连击技能花费的百分比
 		
-		string ContinuSkillRote=mfcontinuSkillRote.ToString("0.00")+"%";
-		setLabelText("ScroeInfo/ContinuSkillRote/Value",ContinuSkillRote);
+		setLabelText("ScroeInfo/ContinuSkillRote/Value",mfcontinuSkillRote.ToString("0.00")+"%");
 		//最大连击数
 		setLabelText("ScroeInfo/HightDoubleHit/Value",mIhightDoubleHit.ToString());
 		//通关时间
-		string ClearanceTime=TimeUtil.secondsToString(mIclearanceTime);
-		setLabelText("ScroeInfo/ClearanceTime/Value",ClearanceTime);
+		setLabelText("ScroeInfo/ClearanceTime/Value",TimeUtil.secondsToString(mIclearanceTime));
 		//根据时间得到的评定级别
 		string level = "c";
 		int goldaward = 0;

@@ -20,9 +20,7 @@ public class CopyScorePanelAction:MonoBehaviour
 	/// </summary>
 	void OnClick()
 	{
-		string targetname=transform.name;
-			   
-		switch(targetname)
+		switch(transform.name)
 		{
 		case "CloseBtn":
 			UIContainer.getInstance().activePanel("CopyScorePanel",false,false,true,false,false,false);

@@ -103,8 +103,6 @@ public class DamagePanel : MonoBehaviour {
 			inited = true;
 		}
 		
-		float size_y = this.size_y;
-		
 		Vector3 t1 = new Vector3(pos.x, pos.y + size_y, pos.z); 
 		
 		GameObject ui_camera = UIContainer.getInstance().transform.Find("Camera").gameObject;

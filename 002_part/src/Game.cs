@@ -83,8 +83,7 @@ public class Game
 	/// </summary>
 	public static string getIconFromCareer (int id)
 	{
-		string icon_name = CareerFoundConfigData.getInstance ().getCareerConfigByID (id).icon_name + "_small";
-		return icon_name;
+		return CareerFoundConfigData.getInstance ().getCareerConfigByID (id).icon_name + "_small";
 	}
 
 

@@ -29,8 +29,6 @@ public class IconBannerPanel : MonoBehaviour {
 			}
 		}
 		
-		float size_y = this.size_y;
-		
 		Vector3 t1 = new Vector3(pos.x, pos.y + size_y, pos.z); 
 		
 		GameObject ui_camera = UIContainer.getInstance().transform.Find("Camera").gameObject;

@@ -241,13 +241,11 @@ public class InputPad : MonoBehaviour {
                 if (cntl.playerType == PlayerType.Player1) {
                     Schemas.ItemConfigItem[] items = ItemConfig.getInstance().getAll();
                     Schemas.ItemConfigItem item = items[HpPanel.instance.P1Selected];
-                    Item temp = Bag.findByType((ItemType)item.type);
-                    useItem(temp);
+                    useItem(Bag.findByType((ItemType)item.type));
                 } else {
                     Schemas.ItemConfigItem[] items = ItemConfig.getInstance().getAll();
                     Schemas.ItemConfigItem item = items[HpPanel.instance.P2Selected];
-                    Item temp = Bag.findByType((ItemType)item.type);
-                    useItem(temp);
+                    useItem(Bag.findByType((ItemType)item.type));
                 }
             }
         }

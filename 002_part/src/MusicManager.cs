@@ -81,8 +81,7 @@ public class MusicManager : MonoBehaviour {
 				if(!Config.music)
 					volume = 0;
 				
-				AudioClip clip = obj as AudioClip;
-				audio.clip = clip;
+				audio.clip = obj as AudioClip;
 				audio.loop = loop;
 				audio.volume = volume;				
 				audio.Play();

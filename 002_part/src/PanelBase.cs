@@ -145,8 +145,7 @@ public class PanelBase : MonoBehaviour
 			return;
 		}
 		// A missing resource loads as null, which clears the texture.
-		Texture2D ttt = Resources.Load (texname) as Texture2D;
-		tex.mainTexture = ttt;
+		tex.mainTexture = Resources.Load (texname) as Texture2D;
 	}
 	
 	public static void setSliderProgress (Transform root, string name, float val)

@@ -146,8 +146,7 @@ public class PlayerControl : BaseControl
             // Rage gain is the share of maxhp lost, in percent: 20 damage against maxhp 200 with
             // ratio 1 gives ceil(10) = 10. Capped at 100, and nothing is gained while already in
             // rage.
-            int v2 = Mathf.CeilToInt(dmg * 100 * angry_add_ratio / maxhp);
-			angry += v2;
+			angry += Mathf.CeilToInt(dmg * 100 * angry_add_ratio / maxhp);
 			if(angry>100) angry = 100;
 		}
 

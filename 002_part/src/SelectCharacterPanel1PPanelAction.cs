@@ -17,9 +17,7 @@ public class SelectCharacterPanel1PPanelAction:MonoBehaviour
 	
 	void OnClick()
 	{
-		string targetname=transform.name;
-
-		switch(targetname){
+		switch(transform.name){
 			case "PanelA":
 					SelectCharacterPanel1PPanel.instance.enter();
 					break;

@@ -83,8 +83,7 @@ public class ShopPanel : PanelBase
             index--;
             if (index < 0)
             {
-                int count = transform.Find("ShopPanel/Panel/ShopList").childCount;
-                index = count - 1;
+                index = transform.Find("ShopPanel/Panel/ShopList").childCount - 1;
                 // The page is the one that shows the last row at its bottom.
                 page = Mathf.Max(0, index / 3 - 1);
             }
@@ -645,8 +644,7 @@ public class ShopPanel : PanelBase
         GameObject btObject = PanelBase.addGameObjectToParent(transform.Find("Bag/BagList"), "prefab/ui/BagItem", string.Format("Item{0:00}", index));
         btObject.AddComponent<ShopPanelAction>();
         Schemas.ItemConfigItem config = ItemConfig.getInstance().findByType((int)item.type);
-        string _title = "x" + item.count;
-        PanelBase.setLabelText(btObject.transform, "Label", _title);
+        PanelBase.setLabelText(btObject.transform, "Label", "x" + item.count);
         PanelBase.setSpriteName(btObject.transform, "Panel/Icon", string.Format("{0:00}", (int)item.type));
     }
 
@@ -702,8 +700,7 @@ public class ShopPanel : PanelBase
 
             PanelBase.clearGameObjects(parnet);
             parnet.transform.localPosition = Vector3.zero;
-            UIToggle ut = transform.Find("TitleLabel/Grid/Flag" + (type + 1)).GetComponent<UIToggle>();
-            ut.value = true;
+            transform.Find("TitleLabel/Grid/Flag" + (type + 1)).GetComponent<UIToggle>().value = true;
             if (type == 0)
             {
                 transform.Find("Bag").gameObject.SetActive(true);

@@ -40,8 +40,7 @@ public class ShopPanelAction : MonoBehaviour
             default:
                 if (transform.name.StartsWith("Item"))
                 {
-                    int idx = int.Parse(transform.name.Substring(4));
-                    ShopPanel.instance.index = idx - 1;
+                    ShopPanel.instance.index = int.Parse(transform.name.Substring(4)) - 1;
                     ShopPanel.instance.updateShopItemSelected();
                 }
                 break;

@@ -132,8 +132,7 @@ public class SkillConfig
 				}
 				else if (attr.Name == "events")
 				{
-					string val = attr.Value;
-					string[] events = val.Split(',');
+					string[] events = attr.Value.Split(',');
 					foreach (string event_item in events)
 					{
 						string[] event_val = event_item.Split(new string[] { "||" }, StringSplitOptions.None);

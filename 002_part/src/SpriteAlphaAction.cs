@@ -20,10 +20,9 @@ public class SpriteAlphaAction : MonoBehaviour
     {
         sr = GetComponent<SpriteRenderer>();
 
-        float src_alpha = sr.color.a;
         // Alpha per second; 1 to 0.5 over 2 s gives 0.25. Update needs sr to be set, so enable
         // must run before the first frame.
-        det_speed = (src_alpha - to) / duration;
+        det_speed = (sr.color.a - to) / duration;
     }
 	
 	void Update () {

@@ -128,9 +128,7 @@ public class UIContainer : MonoBehaviour {
 	/// name is already registered.
 	/// </summary>
 	public void initPanel(string ui, bool act, bool effect = false, bool isResetPanelDepth = true, bool scale_zero_first = false, bool preload = false) {
-		string encoded = ui;
-
-		ResourceHelper.Instantiate("panel/" + encoded, "panel/" + encoded, (name, obj) => {
+		ResourceHelper.Instantiate("panel/" + ui, "panel/" + ui, (name, obj) => {
 			if(panelsByName.ContainsKey(ui)) {
 				return;
 			}

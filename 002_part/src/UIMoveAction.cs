@@ -60,8 +60,7 @@ public class UIMoveAction : MonoBehaviour
                 offset.y -= y;
                 offset.z -= z;
 
-                Vector3 pos = transform.position + new Vector3(x, y, z);
-                transform.position = pos;
+                transform.position += new Vector3(x, y, z);
             }
             // Notifies eventReceiver by SendMessage only when both it and the method name are set.
             if (offset == Vector3.zero)

@@ -67,15 +67,11 @@ public class Zone : MonoBehaviour {
     /// </summary>
     private void generateMonster(ZoneMonsterBornInfo born) {
         if (!string.IsNullOrEmpty(born.raw.appear_play_MusicControl)) {
-            float music_vol;
-            music_vol = MusicManager.getInstance().getVolume();
-            MusicManager.getInstance().play(born.raw.appear_play_MusicControl, true, music_vol);
+            MusicManager.getInstance().play(born.raw.appear_play_MusicControl, true, MusicManager.getInstance().getVolume());
         }else{
             MonsterConfigMonster mob = MonsterConfig.findById(born.raw.id);
             if(mob.type==1){
-                float music_vol;
-                music_vol = MusicManager.getInstance().getVolume();
-                MusicManager.getInstance().play("damage_bg", true, music_vol);
+                MusicManager.getInstance().play("damage_bg", true, MusicManager.getInstance().getVolume());
             }
         }
         if (!string.IsNullOrEmpty(born.raw.appear_play_movie)) {
@@ -892,11 +888,9 @@ public class Zone : MonoBehaviour {
     public MonsterControl findMonster(int id) {
         MonsterControl[] monsters = GameObject.Find("_Monster").GetComponentsInChildren<MonsterControl>();
 
-        MonsterControl monster = System.Array.Find<MonsterControl>(monsters, delegate(MonsterControl obj) {
+        return System.Array.Find<MonsterControl>(monsters, delegate(MonsterControl obj) {
             return obj.monsterid == id;
         });
-
-        return monster;
     }
 
     public static void preload(TollgateConfigTollgateStage tollgateStage, onResourceGroupLoadFinish cb) {
@@ -1127,8 +1121,7 @@ public class Zone : MonoBehaviour {
         if (need_destroy) {
             DestroyImmediate(GameObject.Find("Stage"));
         } else {
-            Zone zone = GameObject.Find("Stage").GetComponent<Zone>();
-            DestroyImmediate(zone);
+            DestroyImmediate(GameObject.Find("Stage").GetComponent<Zone>());
         }
 
         ResourceGroupManager.getInstance().removeGroup("zone");
