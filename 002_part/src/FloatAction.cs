@@ -62,8 +62,8 @@ public class FloatAction : MonoBehaviour {
 	public void enable()
 	{
 		// The angle is in degrees: 0 is horizontal and 90 is straight up.
-		speed = new Vector3(float_speed*Mathf.Cos(0.017453292f*float_angle),
-		                    float_speed*Mathf.Sin(0.017453292f*float_angle),
+		speed = new Vector3(float_speed*Mathf.Cos(Mathf.Deg2Rad*float_angle),
+		                    float_speed*Mathf.Sin(Mathf.Deg2Rad*float_angle),
 		                    0);
 		g.y = float_g;
 		cntl.lostControl();

@@ -317,10 +317,10 @@ public class InputPad : MonoBehaviour {
                             pos.z -= speed * down * Time.deltaTime * 1.5f;
                         }
                         // The step is taken only if the grid check passes and, unless
-                        // Game.playerType is 0, Watch2PlayersBehaviour also accepts it. Otherwise
+                        // Game.playerType is P1, Watch2PlayersBehaviour also accepts it. Otherwise
                         // the player stays put this frame.
                         if (canMoveTo(pos)) {
-                            if (Game.playerType == 0 || Watch2PlayersBehaviour.instance.canMoveTo(this.gameObject, pos)) {
+                            if (Game.playerType == GamePlayerType.P1 || Watch2PlayersBehaviour.instance.canMoveTo(this.gameObject, pos)) {
                                 cntl.transform.localPosition = pos;
                                 // Facing follows the pad value first; a non-zero Horizontal axis
                                 // then overrides it.

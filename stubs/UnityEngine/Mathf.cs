@@ -4,6 +4,7 @@ using System;
 namespace UnityEngine {
     public static class Mathf {
         public const float PI = (float)Math.PI;
+        public const float Deg2Rad = PI / 180f;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
