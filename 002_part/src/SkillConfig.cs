@@ -389,8 +389,7 @@ public class SkillConfig
 				atom_Node.Attributes.Append(attril);
 
 				attril = doc.CreateAttribute("start_time");
-				// start_time is written with the current culture, matching the culture-dependent
-				// parse in loadSkill.
+				// start_time is written culture-free, matching the invariant parse in loadSkill.
 				attril.Value = atom.start_time.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				atom_Node.Attributes.Append(attril);
 
