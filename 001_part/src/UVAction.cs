@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//[FileName: UVActions.cs]
+//[FileName: UVAction.cs]
 //[Purpose: UV动作]
 [System.Serializable]
 public class UVAction : MonoBehaviour {
